@@ -1,0 +1,60 @@
+public enum HelpPhase {
+	Init,
+	broom_A1,
+	broom_A2,
+	broom_A3,
+	broom_A4,
+	broom_A5,
+	broom_A6,
+	broom_A7,
+	broom_A8,
+	AngA1,
+	AngA2,
+	AngA3,
+	AngA4,
+	AngA5,
+	AngA6,
+	AngA7,
+	AngA8,
+	ToStoneA1,
+	ForceA1,
+	ForceA2,
+	ForceA3,
+	ForceA4,
+	ForceA5,
+	ToOutA1,
+	ToStoneA2,
+	Sweeping,
+	ToOutA2,
+	End
+};
+
+public enum SkipPhase {
+	Init = 0,
+	PushStone,
+	SlideWithStone,
+	DropStone,
+	DropedStone,
+	Stoping
+};
+
+public enum MoveType {
+	None,
+	MoveToPosition,
+	MoveToObject,
+	LookingForObject
+
+};
+
+public enum Language {
+	En,
+	Ru,
+	De,
+	Fr,
+	It,
+	Es,
+	Zh,
+	Ko,
+	Ja,
+	Pt
+};
