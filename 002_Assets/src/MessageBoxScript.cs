@@ -375,14 +375,14 @@ public class MessageBoxScript : MonoBehaviour {
 
 								string playerName = GFunc.WrapWord(playerId, 1.6f, 0.07f, false);
 								
-								GameObject textObject = TextCamera.createTextObject(playerName);
+								GameObject textObject = TextCamera.createTextObject(playerName, new Vector2(0f, 0f), 0.1f, Color.white, TextAnchor.MiddleCenter, TextAlignment.Center);
 								textObject.transform.parent = blueField.transform;
 								textObject.transform.localPosition = new Vector3(0.45f, -0.85f, -0.1f);
 								textObject.GetComponentInChildren<TextMesh>().characterSize = 0.075f;
 
 
 								//Строка "Победил"
-								GameObject headerObject = TextCamera.createTextObject(Localization.GetInstance().GetText("Game_Winner").ToUpper());
+								GameObject headerObject = TextCamera.createTextObject(Localization.GetInstance().GetText("Game_Winner").ToUpper(), new Vector2(0f, 0f), 0.1f, Color.white, TextAnchor.MiddleCenter, TextAlignment.Center);
 								headerObject.transform.parent = blueField.transform;
 								headerObject.transform.localPosition = new Vector3(0.03f, -1.66f, -0.1f);
 								headerObject.GetComponentInChildren<TextMesh>().characterSize = 0.11f;

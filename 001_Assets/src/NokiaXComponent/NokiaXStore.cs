@@ -3,7 +3,7 @@ using System;
 
 public class NokiaXStore : BaseComponentClass {
 	
-	public enum PurchaseStartingResult{Error,AlreadyPurchased,PurchaseStarted}
+	public enum PurchaseStartingResult{Error,AlreadyPurchased,PurchaseStarted,Failed=Error}
 	
 	public static int PLUGIN_VERSION_CODE = 1;
 	

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using PluginConstants;
+using static PluginConstants;
 using UnityEngine;
 
 public class PurchaseManager
@@ -523,13 +523,13 @@ public class PurchaseManager
 		{
 			VKComponent.AsyncTestProductPurchased(productId, (VKComponent.TransactionResult res) =>
 			{
-				if (res == VKComponent.TransactionResult.transactionSuccess)
+				if (res == VKComponent.TransactionResult.TransactionSuccess)
 				{
 					resultReceiver(FacebookComponent.TransactionResult.TransactionSuccess);
 				}
 				else
 				{
-					resultReceiver(FacebookComponent.TransactionResult.TransactionFailed);
+					resultReceiver(FacebookComponent.TransactionResult.TransactionFailure);
 				}
 			});
 			result = true;

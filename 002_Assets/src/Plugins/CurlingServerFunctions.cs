@@ -295,6 +295,26 @@ public class CurlingServerFunctions : MonoBehaviour {
 		}
 	}
 	#endregion GetSessionsList
+	#region GetAdWatchingAvailable
+	public static void GetAdWatchingAvailable(Dictionary<string, string> parameters, Action<string> resultReceiver)
+	{
+		BaseComponentClass.instanceForCoroutine.StartCoroutine (GetAdWatchingAvailableInfo(parameters, resultReceiver));
+	}
+	
+	// answer: "key=value;key=value;..."
+	public static IEnumerator GetAdWatchingAvailableInfo(Dictionary<string, string> parameters, Action<string> resultReceiver)
+	{
+		WWWForm form = new WWWForm ();
+		foreach (KeyValuePair<string, string> parameter in parameters)
+			form.AddField (parameter.Key, parameter.Value);
+		
+		WWW request = new WWW (DortadorServerComponent.componentParameters.server_url + "services/ad_watching_service.php?gid=" + DortadorServerComponent.componentParameters.gameId, form);
+		yield return request;
+		if(request.error!=null)
+			Debug.Log("Ad watching request error:"+request.error);
+		resultReceiver(request.error == null ? request.text : string.Empty);
+	}
+	#endregion GetAdWatchingAvailable
 	void Start () 
 	{
 	}

@@ -16,7 +16,8 @@ public class YandexStoreComponent : BaseComponentClass
 	{
 		Error,
 		AlreadyPurchased,
-		PurchaseStarted
+		PurchaseStarted,
+		Failed = Error
 	}
 	#endregion
 	

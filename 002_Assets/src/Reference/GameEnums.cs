@@ -35,3 +35,60 @@ public enum SweepPhase {
 };
 
 public delegate void rpReceiver( string _rp );
+
+public enum GameMode {
+	None = 0,
+	Single,
+	Double,
+	Multiplayer
+};
+
+public enum GameState {
+	Undefined = 0,
+	ChooseTeam,
+	Playing,
+	EndPlay,
+	ShowTournament,
+	ShowCompany,
+	InGame,
+	NotReadyToGame,
+	ReadyToGame,
+	WaitInviteAnswer
+};
+
+public enum GamePhase {
+	PrepareFieldForShoot = 0,
+	StartShowShoot,
+	StartPushStone,
+	PushStone,
+	MovedHog,
+	MovedBackLine,
+	ImmediateHog,
+	PlayerWent,
+	ShootingStone,
+	StoneInGame
+};
+
+public enum DifficultyLevel {
+	Easy = 0,
+	Normal,
+	Hard
+};
+
+public enum DrawShootType {
+	Left = 0,
+	Right,
+	Direct
+};
+
+public enum AudioSourceType {
+	None = 0,
+	Sound,
+	Music
+};
+
+public enum GUIAction {
+	None = 0,
+	Appearing,
+	Disappearing
+};

@@ -26,7 +26,16 @@ public enum HelpPhase {
 	ToStoneA2,
 	Sweeping,
 	ToOutA2,
-	End
+	End,
+	// names the help panel reads its texts by
+	ReferencePoint = broom_A1,
+	Stone2 = AngA1,
+	CounterclockwiseTurn = AngA1,
+	ClockwiseTurn = AngA5,
+	Bang2 = ForceA2,
+	ShootingEnd = ToOutA1,
+	BroomFirstTouch = ToOutA1,
+	BroomTouchWhileMove = End
 };
 
 public enum SkipPhase {

@@ -56,6 +56,10 @@ public class InterfaceBuilder : MonoBehaviour {
     {
         Transparent, NonTransparent, NonTransparentDark
     }
+    public static class MenuTask //indexes of the main menu buttons (GUIIndexButtonScript.index)
+    {
+        public const int LoadLastGame = 1, BuildChooseTeamMenu = 2, BuildStaticticMenu = 3, BuildSettingsMenu = 4, BuildHelpMenu = 5, MoreGames = 6, BuildUpgradesMenu = 7, BuildChooseTeamNetworkMenu = 10;
+    }
     public static void inicializeNormalizeData()
     {
         GameObject mainCamera = GameObject.FindGameObjectWithTag("TextCamera");

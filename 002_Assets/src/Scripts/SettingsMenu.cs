@@ -27,34 +27,34 @@ public class SettingsMenu : MonoBehaviour
 		instance = go.AddComponent<SettingsMenu>();
 		go.layer = 13;
 		
-		gb = InterfaceBuilder.CreateCaption(new Vector3(0, 0, -0.1f), 5.2f,
+		gb = InterfaceBuilder.createCaption(new Vector3(0, 0, -0.1f), 5.2f,
 		                             false, Global.firstColor);
 		gb.transform.parent = go.transform;
 
 
-        gb = InterfaceBuilder.CreateBackField("BlueField",
+        gb = InterfaceBuilder.createBackField("BlueField",
 		                                      new Vector2(3.4f, 5.5f),
 		                                      new Vector2(0.5f, 1f),
 		                                      true,
 		                                      InterfaceBuilder.BackFieldTextureSet.Transparent);
 		gb.transform.parent = go.transform;
 
-		InterfaceBuilder.CreateSwitchBlock(go.transform, "Prefabs/Settings/SettingsColors",
+		InterfaceBuilder.createSwitchBlock(go.transform, "Prefabs/Settings/SettingsColors",
 		                                   new Vector3(-0.2f, -0.7f, -0.1f),
 		                                   out instance.colorSwitcher,
 		                                   new ButtonDelegate.callBackDelegate(instance.OnColorSwitch));
 		
-		InterfaceBuilder.CreateSwitchBlock(go.transform, "Prefabs/Settings/SettingsEndsRed",
+		InterfaceBuilder.createSwitchBlock(go.transform, "Prefabs/Settings/SettingsEndsRed",
 		                                   new Vector3(-0.2f, -1.5f, -0.1f),
 		                                   out instance.endSwitcher,
 		                                   new ButtonDelegate.callBackDelegate(instance.OnEndsCountSwitch));
 		
-		InterfaceBuilder.CreateSwitchBlock(go.transform, "Prefabs/Settings/SettingsStonesRed",
+		InterfaceBuilder.createSwitchBlock(go.transform, "Prefabs/Settings/SettingsStonesRed",
 		                                   new Vector3(-0.2f, -2.3f, -0.1f),
 		                                   out instance.stoneCountSwitcher,
 		                                   new ButtonDelegate.callBackDelegate(instance.OnStoneCountSwitch));
 
-		InterfaceBuilder.CreateSwitchBlock(go.transform, "Prefabs/Settings/SettingsDifficult",
+		InterfaceBuilder.createSwitchBlock(go.transform, "Prefabs/Settings/SettingsDifficult",
 		                                   new Vector3(-0.2f, -3.1f, -0.1f),
 		                                   out instance.difficultSwitcher,
 		                                   new ButtonDelegate.callBackDelegate(instance.OnDifficultySwitch));

@@ -153,15 +153,15 @@ public class BaseComponentClass : MonoBehaviour {
 
 		for (int i = 0; i < PluginParameters.pluginParameters.enabledPlugins.Count; i++) {			
 			if (PluginParameters.pluginParameters.enabledPlugins [i]) {
-				if (i == (int)PluginParameters.ComponentNames.SignalMediaComponent) {
+				if (i == (int)PluginParameters.ComponentNames.PluginSystemUtils) {
 					pluginSystemObject.AddComponent<BaseFunctions> ().InicializePLuginComponent ();
 				}else if (i == (int)PluginParameters.ComponentNames.PushComponent) {	
 					pluginSystemObject.AddComponent<PushComponent> ().InicializePLuginComponent ();
-				} else if (i == (int)PluginParameters.ComponentNames.InAppPurchaseComponent) {
+				} else if (i == (int)PluginParameters.ComponentNames.GPInAppBillingComponent) {
 					pluginSystemObject.AddComponent<GPPurchaseComponent> ().InicializePLuginComponent ();
 				} else if (i == (int)PluginParameters.ComponentNames.PlasmaComponent) {
 					pluginSystemObject.AddComponent<PlasmaComponent> ().InicializePLuginComponent ();
-				} else if (i == (int)PluginParameters.ComponentNames.FacebookPackage) {
+				} else if (i == (int)PluginParameters.ComponentNames.FacebookComponent) {
 					pluginSystemObject.AddComponent<FacebookComponent> ().InicializePLuginComponent ();				
 				} else if (i == (int)PluginParameters.ComponentNames.MoreGamesComponent) {
 					pluginSystemObject.AddComponent<MoreGamesComponent> ().InicializePLuginComponent ();
@@ -173,29 +173,29 @@ public class BaseComponentClass : MonoBehaviour {
 					pluginSystemObject.AddComponent<FlurryComponent> ().InicializePLuginComponent ();
 				} else if (i == (int)PluginParameters.ComponentNames.ApplicationInsightsComponent) {
 					pluginSystemObject.AddComponent<ApplicationInsightsComponent> ().InicializePLuginComponent ();
-				} else if (i == (int)PluginParameters.ComponentNames.FakeGAEvents) {
+				} else if (i == (int)PluginParameters.ComponentNames.FakeGaComponent) {
 					pluginSystemObject.AddComponent<FakeGAComponent> ().InicializePLuginComponent ();
 				} else if (i == (int)PluginParameters.ComponentNames.AmazonPushComponent) {
 					pluginSystemObject.AddComponent<AmazonPushComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.IosPurchaseComponent) {
 					pluginSystemObject.AddComponent<IosPurchaseComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.TStoreComponnet) {
+				} else if (i == (int)PluginParameters.ComponentNames.TStoreComponent) {
 					pluginSystemObject.AddComponent<TStoreComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.ScoreLoopComponent) {
+				} else if (i == (int)PluginParameters.ComponentNames.ScoreloopComponent) {
 					pluginSystemObject.AddComponent<ScoreloopComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.ChordComponent) {
 					pluginSystemObject.AddComponent<ChordComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.WinPurchaseComponent) {
 					pluginSystemObject.AddComponent<WinPurchaseComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.ObbExpansionComponent) {
+				} else if (i == (int)PluginParameters.ComponentNames.OBBExpansionComponent) {
 					pluginSystemObject.AddComponent<OBBExpansionComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.LocalPushComponent) {
 					pluginSystemObject.AddComponent<LocalPushComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.VKComponents) {
+				} else if (i == (int)PluginParameters.ComponentNames.VKComponent) {
 					pluginSystemObject.AddComponent<VKComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.YandexStoreComponent) {
 					pluginSystemObject.AddComponent<YandexStoreComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.NokiaStoreComponnet) {
+				} else if (i == (int)PluginParameters.ComponentNames.NokiaXStore) {
 					pluginSystemObject.AddComponent<NokiaXStore>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.YandexMetrica) {
 					pluginSystemObject.AddComponent<YandexMetrica>().InicializePLuginComponent();
@@ -203,37 +203,37 @@ public class BaseComponentClass : MonoBehaviour {
 					pluginSystemObject.AddComponent<LicenseCheckComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.GoogleAccountComponent) {
 					pluginSystemObject.AddComponent<GoogleAccountComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.Tele2Gc) {
+				} else if (i == (int)PluginParameters.ComponentNames.Tele2GCComponent) {
 					pluginSystemObject.AddComponent<Tele2GCComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.GameCenter) {
+				} else if (i == (int)PluginParameters.ComponentNames.GameCenterComponent) {
 					pluginSystemObject.AddComponent<GameCenterComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.XboxLive) {
+				} else if (i == (int)PluginParameters.ComponentNames.XboxLiveComponent) {
 					pluginSystemObject.AddComponent<XboxLiveComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.UnityAds) {
+				} else if (i == (int)PluginParameters.ComponentNames.UnityAdsComponent) {
 					pluginSystemObject.AddComponent<UnityAdsComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.Appodeal) {
+				} else if (i == (int)PluginParameters.ComponentNames.AppodealComponent) {
 					pluginSystemObject.AddComponent<AppodealComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.GoogleAnalytics) {
 					pluginSystemObject.AddComponent<GoogleAnalytics>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.Kiip) {
+				} else if (i == (int)PluginParameters.ComponentNames.KiipComponent) {
 					pluginSystemObject.AddComponent<KiipComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.FBAudienceNetwork) {
 					pluginSystemObject.AddComponent<FBAudienceNetwork>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.Smaato) {
+				} else if (i == (int)PluginParameters.ComponentNames.SmaatoComponent) {
 					pluginSystemObject.AddComponent<SmaatoComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.BeachFront) {
+				} else if (i == (int)PluginParameters.ComponentNames.BeachFrontComponent) {
 					pluginSystemObject.AddComponent<BeachFrontComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.SuperSonic) {
+				} else if (i == (int)PluginParameters.ComponentNames.SuperSonicComponent) {
 					pluginSystemObject.AddComponent<SuperSonicComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.Flurry) {
+				} else if (i == (int)PluginParameters.ComponentNames.FlurryComponentGMS) {
 					pluginSystemObject.AddComponent<FlurryComponent>().InicializePLuginComponent();
 				} else if (i == (int)PluginParameters.ComponentNames.OKComponent) {
 					pluginSystemObject.AddComponent<OKComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.Moymir) {
+				} else if (i == (int)PluginParameters.ComponentNames.MoymirComponent) {
 					pluginSystemObject.AddComponent<MoymirComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.Parse) {
+				} else if (i == (int)PluginParameters.ComponentNames.ParseComponent) {
 					pluginSystemObject.AddComponent<ParseComponent>().InicializePLuginComponent();
-				} else if (i == (int)PluginParameters.ComponentNames.AULicense) {
+				} else if (i == (int)PluginParameters.ComponentNames.AuLicenseComponent) {
 					pluginSystemObject.AddComponent<AuLicenseComponent>().InicializePLuginComponent();
 				} 
 			}
@@ -245,7 +245,7 @@ public class BaseComponentClass : MonoBehaviour {
 
 		for (int i = 0; i < PluginParameters.pluginParameters.innerEnabledPLugins.Count; i++) {
 			if (PluginParameters.pluginParameters.innerEnabledPLugins [i] || Application.platform == RuntimePlatform.IPhonePlayer) {
-				if (i == (int)PluginParameters.InnerDortadorComponents.DortaDorServerComponent) {
+				if (i == (int)PluginParameters.InnerComponentNames.DortaDorServerComponent) {
 					pluginSystemObject.AddComponent<DortadorServerComponent>().InicializePLuginComponent();
 				}
 			}

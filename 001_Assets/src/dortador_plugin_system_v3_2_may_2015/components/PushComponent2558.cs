@@ -16,7 +16,7 @@ public class PushComponent : BaseComponentClass {
 	
 	public static PushComponent instance;
 
-    public enum PushPlatform { iOS, GCM, Amazon, WP8, METRO }
+    public enum PushPlatform { iOS, GCM, Amazon, WP8, METRO, iPhone = iOS }
     public enum PushSendResult { PushSendError, PushSendSccessful }
 
     public delegate void OnReceivePushDelegate(PushComponent.PushPlatform platform, string ReceivedMessage);

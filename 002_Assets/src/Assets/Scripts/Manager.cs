@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LocalizibleStrings;
+using static LocalizibleStrings;
 
 public class WindowManager
 {
@@ -12,7 +12,7 @@ public class WindowManager
     {
         ButtonOk,
         ButtonCancel,
-        ButtonAdditional
+        ButtonAdditional, None, Yes = ButtonOk, YES = ButtonOk, ButtonYes = ButtonOk, Button0 = ButtonOk
     }
 	
 	public static List<GameObject> activeWindows = new List<GameObject>();

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LocalizibleStrings;
+using static LocalizibleStrings;
 using System;
 using System.Globalization;
 using System.Collections.Generic;
@@ -199,12 +199,12 @@ public class SavesMenuItemScript : BaseMenuItemScript
 		if(StonesSaveData.savedNetworkGames.savedGames[itemIndex].firstPlayerData.playerName == PhotonNetwork.playerName)
 			{
 			// if pressed first player name, send MSG-FIRST-LEAVE type on server
-			NetworkLayer.instance.StartCoroutine( CurlingServerFunctions.SendSessionInfo(StonesSaveData.savedNetworkGames.savedGames[itemIndex].uniqueGameId, (byte)CurlingServerFunctions.TransactionType.FirstLeave, StonesSaveData.savedNetworkGames.savedGames[itemIndex].stampIndex + 1, OnGameStatePosted));
+			NetworkLayer.instance.StartCoroutine( CurlingServerFunctions.SendSessionInfo(StonesSaveData.savedNetworkGames.savedGames[itemIndex].uniqueGameId, (byte)StonesSaveData.GameStateOnServer.FirstPlayerDeclineSaveGame, StonesSaveData.savedNetworkGames.savedGames[itemIndex].stampIndex + 1, OnGameStatePosted));
 			}
 		else
 			{
 			// if pressed second player name, send MSG-SECOND-LEAVE type on server
-			NetworkLayer.instance.StartCoroutine( CurlingServerFunctions.SendSessionInfo(StonesSaveData.savedNetworkGames.savedGames[itemIndex].uniqueGameId, (byte)CurlingServerFunctions.TransactionType.SecondLeave, StonesSaveData.savedNetworkGames.savedGames[itemIndex].stampIndex + 1, OnGameStatePosted));
+			NetworkLayer.instance.StartCoroutine( CurlingServerFunctions.SendSessionInfo(StonesSaveData.savedNetworkGames.savedGames[itemIndex].uniqueGameId, (byte)StonesSaveData.GameStateOnServer.SecondPlayerDeclineSaveGame, StonesSaveData.savedNetworkGames.savedGames[itemIndex].stampIndex + 1, OnGameStatePosted));
 			}
 		
 		// remove status for this removing item
@@ -215,7 +215,7 @@ public class SavesMenuItemScript : BaseMenuItemScript
 		{
 		WaitBox.hideWaitBox();
 		
-		if(result == CurlingServerFunctions.TransactionResult.Success)
+		if(result == CurlingServerFunctions.TransactionResult.TransactionSuccess)
 			{
 			// On-active expanded index - start item-hiding process
 			Global.Log("State posted. Delegate called.");

@@ -19,7 +19,7 @@ public class GPPurchaseComponent : BaseComponentClass
 	
 	public static System.Action<string> analytics_receiver=null;
 	
-	public enum PurchaseStartingResult{Error=0,AlreadyPurchased=1,PurchaseStarted=2}
+	public enum PurchaseStartingResult{Error=0,AlreadyPurchased=1,PurchaseStarted=2,Failed=Error}
 	
 	public override bool InicializePLuginComponent()
 	{

@@ -29,6 +29,7 @@ public class PluginConstants
 		public const string settingsBundleNameFile = "/EclipsePlugins/settings/project_bundle_name.txt";
 		public const string settingsBundlePathFile = "/EclipsePlugins/settings/project_bundle_path.txt";
 		public const string settingsLibraryFile = "/EclipsePlugins/settings/libraries.txt";
+		public const string PLUGIN_INICIALIZE__COMPONENT_NAME = "plugin_inicializeComponent";
 		
 		public enum Orientation
 		{
@@ -65,7 +66,8 @@ public class PluginConstants
         {
             TransactionCanceled,
             TransactionFailed,
-            TransactionSuccess
+            TransactionSuccess,
+            TransactionDeferred
         }
         public delegate void PurchaseTransactionResultDelegate(PurchaseTransactionResult purchaseResult);
 		

@@ -47,7 +47,7 @@ public class UserSubscription : MonoBehaviour
 		TimeRequestFailed
 	}
 
-	public static void UpdateSubscription(string userId,System.DateTime subscriptionDate,int expirationPeriod,UpdateSubscriptionDelegate resultDelegate)
+	public static void UpdateSubscription(string userId,System.DateTime subscriptionDate,int expirationPeriod,UpdateSubscriptionDelegate resultDelegate = null)
 	{
 		BaseComponentClass.instanceForCoroutine.StartCoroutine(UpdateSubscriptionOnServer(userId,subscriptionDate,expirationPeriod,resultDelegate));
 	}

@@ -33,7 +33,7 @@ public class WaitBox {
 
         boxText.gameObject.transform.parent = waitBoxObject.transform;
         //индикатор
-        indicator = AnimatedSprite.createTexturedSprite ("Indicator", new Vector2(0.6f, 0.6f), Resources.Load ("Materials/GameScene/LoadingIndicator") as Material);
+        indicator = AnimatedSprite.createTexturedSprite ("Indicator", new Vector2(0.6f, 0.6f), Resources.Load ("Materials/GameScene/LoadingIndicator") as Material, false, new Vector2(0.5f, 0.5f));
         indicator.AddComponent <LoadingIndicator>();
         indicator.transform.parent = waitBoxObject.transform;
         indicator.transform.localPosition = new Vector3 (0f, 

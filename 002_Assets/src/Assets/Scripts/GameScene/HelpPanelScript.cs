@@ -22,7 +22,7 @@ public class HelpPanelScript : MonoBehaviour
 	{
 		action = PanelAction.None;
 		is_showhelp = true;
-		panelObject = InterfaceBuilder.createBackField("BlueField", new Vector2 (5,panelHeight), new Vector2 (0.5f, 0.5f), true, DataManagement.InterfaceBuilder.BackFieldTextureSet.Transparent);
+		panelObject = InterfaceBuilder.createBackField("BlueField", new Vector2 (5,panelHeight), new Vector2 (0.5f, 0.5f), true, InterfaceBuilder.BackFieldTextureSet.Transparent);
 
 		panelObject.transform.parent = transform;
 		panelObject.transform.localPosition = new Vector3 (0, 0, 0);

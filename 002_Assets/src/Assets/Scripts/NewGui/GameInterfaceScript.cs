@@ -32,7 +32,7 @@ public class GameInterfaceScript : MonoBehaviour {
 	public static GameObject gameInterfaceMainMenuButton;
 	public static bool calledFromMetroSettingsPane;
 
-	public void ShowMessage(string messageText, MessageBoxScript.ActionAfterHiding action = MessageBoxScript.ActionAfterHiding.NoAction) {
+	public void ShowMessage(string messageText, MessageBoxScript.ActionAfterHiding action = MessageBoxScript.ActionAfterHiding.None) {
 		interfaceActions.Add(MainInterfaceAction.ShowMessage);
 		
 		messageBox.AddMessage(messageText, action);

@@ -175,7 +175,7 @@ public class SoundManager : MonoBehaviour
 		}
 	}
 
-	public SMAudioSource PlaySound(string soundFile, AudioSourceType sourceType, bool looping)
+	public SMAudioSource PlaySound(string soundFile, AudioSourceType sourceType = AudioSourceType.Sound, bool looping = false)
 	{
 		AudioClip aClip = Resources.Load(soundFile) as AudioClip;
 		if (aClip)

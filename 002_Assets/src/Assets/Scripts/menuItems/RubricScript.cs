@@ -66,7 +66,7 @@ public class RubricScript : MonoBehaviour
 		CollapsingRubric,
 		ExpandingRubric,
 		MovingUp,
-		MovingDown
+		MovingDown, None = Idle, Normal = Idle, Nothing = Idle
 	}
 
 	public static GameObject createRubric(string rubricName, Transform parentList, Vector3 startPosition,

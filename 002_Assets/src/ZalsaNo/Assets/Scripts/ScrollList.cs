@@ -297,7 +297,7 @@ public class ScrollList : MonoBehaviour {
     public void onRubricClick(int rubricIndex){        
         if (rubricIndex == 1){
             Debug.Log("on Rubric Click 1");
-            FacebookComponent.SendRequestDialog(Localization.GetText(LocalizibleStrings.StringEtalon.FacebookWallMessage2), string.Empty, new Dictionary<string, string>(), null);
+            FacebookComponent.SendRequestDialog(Localization.GetText(LocalizibleStrings.StringEtalon.FacebookWallMessage2), string.Empty, new Dictionary<string, string>(), (FacebookComponent.TransactionResultDelegate)null);
         }
         else{
             for (int i = 0; i < rubrics.Count; i++) 

@@ -44,7 +44,7 @@ public class WinPurchaseComponent:BaseComponentClass  {
 	
 	public static WinPurchaseComponent.WinPurchaseManagerParams currentParameters = new WinPurchaseComponent.WinPurchaseManagerParams();
 	
-	private static PurchaseManager winPurchaseManager;
+	private static WinPlugin.PurchaseManager winPurchaseManager;
 	
 	
 	void Awake()
@@ -107,12 +107,12 @@ public class WinPurchaseComponent:BaseComponentClass  {
 			purchaseCompleteReceiver = purchaseDelegate;
 			restoreDelegate = purchaseRestoreDelegate;  
 					
-            PurchaseManager.PurchaseCompleted = GetPurchaseResult;
-            PurchaseManager.FulfilledConsumableNeedEnable = enableFulfilledConsumable;
-            PurchaseManager.returnProductInfoToWinPurchaseComponent = getProductsInfo;
-            PurchaseManager.validation_server = () => { return currentParameters.validation_server; };
-            PurchaseManager.store_type = () => { return (int)PluginParameters.pluginParameters.usedStoreName; };
-            winPurchaseManager = new PurchaseManager(currentParameters.is_using_validation);
+            WinPlugin.PurchaseManager.PurchaseCompleted = GetPurchaseResult;
+            WinPlugin.PurchaseManager.FulfilledConsumableNeedEnable = enableFulfilledConsumable;
+            WinPlugin.PurchaseManager.returnProductInfoToWinPurchaseComponent = getProductsInfo;
+            WinPlugin.PurchaseManager.validation_server = () => { return currentParameters.validation_server; };
+            WinPlugin.PurchaseManager.store_type = () => { return (int)PluginParameters.pluginParameters.usedStoreName; };
+            winPurchaseManager = new WinPlugin.PurchaseManager(currentParameters.is_using_validation);
 		}
 		else
 		{

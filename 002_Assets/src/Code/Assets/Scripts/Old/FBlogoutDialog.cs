@@ -15,7 +15,7 @@ public class FBlogoutDialog : MonoBehaviour {
 		
 		GameObject window = new GameObject("FBLogoutDialog");
 		
-		GameObject blueField = InterfaceBuilder.createBackField("BluField", new Vector2(4, 3), new Vector2(0.5f,0.5f));
+		GameObject blueField = InterfaceBuilder.createBackField("BluField", new Vector2(4, 3), new Vector2(0.5f,0.5f), true);
 		blueField.transform.parent = window.transform;
 		
 		GameObject playerPhoto = AnimatedSprite.createTexturedSprite("PlayerPhoto", new Vector2(1, 1), ScrollList.defaultFotoMaterial, false, new Vector2(0.5f,0.5f));

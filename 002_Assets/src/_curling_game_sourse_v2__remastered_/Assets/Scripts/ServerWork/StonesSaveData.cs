@@ -489,7 +489,7 @@ public class StonesSaveData : MonoBehaviour
 	
 	//find and return game in SavedGamesArray,if not found access is the rule for save game - create
 	
-	public static NetworkGameData getSavedGame (ulong gameId,bool ifNotExistCreateNew)
+	public static NetworkGameData getSavedGame (ulong gameId,bool ifNotExistCreateNew = false)
 	{
 		for (int i=0;i<savedNetworkGames.savedGames.Count;i++)
 		{
@@ -615,7 +615,7 @@ public class StonesSaveData : MonoBehaviour
 				if (savedGame == null || (savedGame != null && savedGame.stampIndex != CurlingServerFunctions.sessionFromServer.stamp))//if save not exist or index save not actual
 				{
 					CurlingServerFunctions.GetSave (gameId, delegate(CurlingServerFunctions.TransactionResult result) {
-						if (result == CurlingServerFunctions.TransactionResult.SUCCESS) {
+						if (result == CurlingServerFunctions.TransactionResult.TransactionSuccess) {
 							MemoryStream savedGameStream = new MemoryStream (CurlingServerFunctions.savedResultFromServer);
 							XmlSerializer serializer = new XmlSerializer (typeof(NetworkGameData));
 							if (savedGame == null)

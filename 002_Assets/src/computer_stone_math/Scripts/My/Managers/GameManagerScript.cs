@@ -738,7 +738,7 @@ public class GameManagerScript : MonoBehaviour {
 		SKMainScript.SetGUIVisible(true);
 		gameInterface.playerPanel.SetGUIVisible(true);
 		
-		if (Global.gameAction == LoadGameAction.CustomStart || Global.gameAction == LoadGameAction.ShowDemo)
+		if (Global.gameAction == LoadGameAction.StartNewGame || Global.gameAction == LoadGameAction.ShowDemo)
 		{
 			//main menu was called
 			

@@ -1,0 +1,56 @@
+// The whole folder stubs/UnityEngine is a stand-in for Unity's engine (UnityEngine.dll), written from what the game calls; no rendering.
+// EngineHost is its host-facing side: what Unity's player did (scenes, prefabs, frame loop, the finger, the Java side).
+using System;
+using System.Collections.Generic;
+using System.IO;
+namespace UnityEngine {
+	public static class EngineHost {
+		public static string ResourcesPath;
+		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "curling-persistent");
+		public static string DataPath = Path.Combine(Path.GetTempPath(), "curling-data");   // Application.dataPath (the apk on a device)
+		public static string BundleIdentifier = "com.dortador.curling";   // Application.bundleIdentifier
+		public static RuntimePlatform Platform = RuntimePlatform.Android;
+		public static Dictionary<string, string> HostMap = new Dictionary<string, string>();
+		public static int ScreenWidth = 1280, ScreenHeight = 720;
+		// real seconds a frame waits at most for WWW requests in flight (see WWW.AwaitInFlight)
+		public static float NetWaitSeconds = 2;
+		public static bool QuitRequested;
+		public static List<string> OpenedUrls = new List<string>();
+		public static TextWriter Log = Console.Out;
+		// every exception a behaviour threw (Update, coroutine, message): tests assert it stays empty
+		public static List<Exception> Exceptions = new List<Exception>();
+		// names of the AudioClips played (AudioSource.Play/PlayOneShot)
+		public static List<string> PlayedSounds = new List<string>();
+		// Script Execution Order: MonoBehaviour type name -> order (lower first, default 0) for Awake of a scene, Start, Update...
+		public static Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>();
+		internal static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
+		internal static readonly Dictionary<string, GameObject> prefabCache = new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, Func<string, object[], object>> javaClasses = new Dictionary<string, Func<string, object[], object>>();
+
+		public static void RegisterScene(string name, Action build) { Engine.scenes[name] = build; if (!Engine.sceneOrder.Contains(name)) Engine.sceneOrder.Add(name); }
+		// immediate: unloads the objects not kept by DontDestroyOnLoad, builds the scene, then Awake/OnEnable of what it made
+		public static void LoadScene(string name) => Engine.LoadSceneNow(name);
+		// objects made inside build() outside any scene with the Awake of their scripts deferred until the end of build (as a scene file's objects): for the host's boot objects
+		public static void Build(Action build) => Engine.Deferred(build);
+		public static void RegisterPrefab(string path, Func<GameObject> build) { path = path.Replace('\\', '/').Trim('/'); prefabs[path] = build; prefabCache.Remove(path); }
+		public static void RegisterJavaClass(string className, Func<string, object[], object> call) => javaClasses[className] = call;
+		public static void UnitySendMessage(string objectName, string method, string text) { lock (Engine.messages) Engine.messages.Enqueue(new[] { objectName, method, text ?? "" }); }
+		public static void Step() => Engine.Frame();
+		public static void RunSeconds(float s) { int n = Math.Max(1, (int)Math.Ceiling(s / Engine.frameStep - 1e-4)); for (int i = 0; i < n && !QuitRequested; i++) Engine.Frame(); }
+		// steps frames until cond() holds (true) or maxSeconds of game time pass (false)
+		public static bool RunUntil(Func<bool> cond, float maxSeconds) { float end = Engine.time + maxSeconds; while (!cond()) { if (Engine.time >= end) return false; Engine.Frame(); } return true; }
+		public static void Touch(Vector2 pos, TouchPhase phase) => Input.HostTouch(pos, phase);
+		public static void ReleaseTouch() => Input.HostRelease();
+		public static void PressKey(KeyCode key) => Input.HostKey(key);
+		// types text into the keyboard last opened by TouchScreenKeyboard.Open and closes it (done); false when none is open
+		public static bool KeyboardInput(string text) { TouchScreenKeyboard k = TouchScreenKeyboard.last; if (k == null || k.done) return false; k.text = text; k.done = true; k.active = false; return true; }
+		// the application goes to the background (true) and back (false): OnApplicationPause on every behaviour
+		public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
+		public static void Reset() {
+			Engine.Reset(); Input.Reset(); Physics.Reset(); Resources.Reset(); PlayerPrefs.Forget(); Debug.callbacks.Clear();
+			prefabs.Clear(); prefabCache.Clear(); javaClasses.Clear(); TouchScreenKeyboard.last = null;
+			QuitRequested = false; OpenedUrls.Clear(); Exceptions.Clear(); PlayedSounds.Clear();
+		}
+		public static void Seed(int seed) => Random.Seed(seed);
+	}
+}
