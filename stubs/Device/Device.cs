@@ -24,7 +24,8 @@ namespace Device
 			if (ObjectName != null && method != null && text != null)
 				EngineHost.UnitySendMessage(ObjectName, method, text);
 		}
-		public static string Arg(object[] a, int i) { return a != null && i < a.Length && a[i] != null ? Text(a[i]) : null; }
+		public static string Arg(object[] a, int i) { return a != null && i >= 0 && i < a.Length && a[i] != null ? Text(a[i]) : null; }
+		public static int Int(object[] a, int i) { int v; return int.TryParse(Arg(a, i), out v) ? v : 0; }
 		public static string Text(object o) { return o is Array arr ? string.Join(",", arr.Cast<object>()) : Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture); }
 		protected object Unknown(string method) { Log.Write(Names[0] + " has no method " + method); return null; }
 	}

@@ -22,7 +22,7 @@ namespace Device
 			case "plugin_showDialog":
 				// message, first button, second button, 1 = two buttons / 0 = one, the tag sent back for each button
 				string[] tags = { Arg(a, 4), Arg(a, 5) };
-				Dialogs.Show(string.Empty, Arg(a, 0), Convert.ToInt32(a[3]) == 0 ? new[] { Arg(a, 1) } : new[] { Arg(a, 1), Arg(a, 2) }, n => Send(tags[n]));
+				Dialogs.Show(string.Empty, Arg(a, 0), Int(a, 3) == 0 ? new[] { Arg(a, 1) } : new[] { Arg(a, 1), Arg(a, 2) }, n => Send(tags[n]));
 				return null;
 			case "plugin_getAppBundle": return Settings.Bundle;
 			case "plugin_getSystemLanguage": return Settings.Language;

@@ -141,7 +141,7 @@ namespace UnityEngine {
 			string key = Key(path); Type type = systemTypeInstance ?? typeof(Object);
 			if (loaded.TryGetValue(type.Name + ":" + key, out Object o) && o) return o;
 			o = Find(key, type);
-			if (o != null) loaded[type.Name + ":" + key] = o;
+			if (o != null && !(o is GameObject)) loaded[type.Name + ":" + key] = o;
 			return o;
 		}
 		static Object Find(string key, Type type) {

@@ -8,7 +8,7 @@ namespace UnityEngine {
 		public static string ResourcesPath;
 		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "curling-persistent");
 		public static string DataPath = Path.Combine(Path.GetTempPath(), "curling-data");   // Application.dataPath (the apk on a device)
-		public static string BundleIdentifier = "com.dortador.curling";   // Application.bundleIdentifier
+		public static string BundleIdentifier = "com.dortador.curling3d";   // Application.bundleIdentifier
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		public static int ScreenWidth = 1280, ScreenHeight = 720;

@@ -8,7 +8,7 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time => Engine.time;
 		public static float deltaTime => Engine.inFixed ? Engine.fixedStep : Engine.deltaTime;
-		public static float fixedDeltaTime { get => Engine.fixedStep; set { } }
+		public static float fixedDeltaTime => Engine.fixedStep;
 		public static float fixedTime => Engine.fixedTime;
 		public static float unscaledTime => Engine.unscaledTime;
 		public static float unscaledDeltaTime => Engine.frameStep;
@@ -153,13 +153,6 @@ namespace UnityEngine {
 	public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
 	public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
 	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 	// RPC: the Unity 4 network attribute that Photon PUN uses to mark its remote procedures
 	[AttributeUsage(AttributeTargets.Method)] public sealed class RPC : Attribute { }
 	public enum TextAlignment { Left, Center, Right }
