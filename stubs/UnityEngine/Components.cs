@@ -65,8 +65,9 @@ namespace UnityEngine {
 			get {
 				MeshFilter f = GetComponent<MeshFilter>();
 				Mesh m = (this as SkinnedMeshRenderer)?.sharedMesh ?? f?.sharedMesh;
-				if (m == null || m.vertexCount == 0) { Vector3 s = transform.lossyScale; return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z))); }
-				Bounds mb = m.bounds, b = new Bounds(transform.TransformPoint(mb.min), Vector3.zero);
+				TextMesh t = GetComponent<TextMesh>();
+				if (t == null && (m == null || m.vertexCount == 0)) { Vector3 s = transform.lossyScale; return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z))); }
+				Bounds mb = t != null ? t.LocalBounds() : m.bounds, b = new Bounds(transform.TransformPoint(mb.min), Vector3.zero);
 				for (int i = 0; i < 8; i++) b.Encapsulate(transform.TransformPoint(new Vector3((i & 1) == 0 ? mb.min.x : mb.max.x, (i & 2) == 0 ? mb.min.y : mb.max.y, (i & 4) == 0 ? mb.min.z : mb.max.z)));
 				return b;
 			}
@@ -97,6 +98,13 @@ namespace UnityEngine {
 		public FontStyle fontStyle;
 		public bool richText = true;
 		public Color color = Color.white;
+		// the box of the text in local space: a line is fontSize/10 units high at characterSize 1 (fontSize 0: the font's, taken as 32), a glyph half as wide
+		internal Bounds LocalBounds() {
+			string[] lines = (text ?? "").Split('\n');
+			float lh = characterSize * (fontSize > 0 ? fontSize : 32) / 10f, w = lines.Max(l => l.Length) * lh * 0.5f, h = w > 0 ? lh * (1 + (lines.Length - 1) * lineSpacing) : 0;
+			int a = (int)anchor;
+			return new Bounds(new Vector3((1 - a % 3) * w / 2, (a / 3 - 1) * h / 2, 0), new Vector3(w, h, 0));
+		}
 	}
 	public class GUIElement : Behaviour {
 		public bool HitTest(Vector3 screenPosition) => GetScreenRect().Contains(screenPosition);
