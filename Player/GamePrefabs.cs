@@ -62,7 +62,7 @@ public static class GamePrefabs
 		Scene("Stone", () =>
 		{
 			GameObject stone = new GameObject("Stone");
-			stone.AddComponent<StoneScript>();	// the first MonoBehaviour: StoneScript.OnCollisionEnter looks for it so
+			stone.AddComponent<StoneScript>();	// the first MonoBehaviour: StoneScript.OnCollisionEnter takes the other stone's first one for its StoneScript
 			stone.AddComponent<MeshRenderer>();
 			stone.AddComponent<SphereCollider>().radius = 0.145f;	// SceneManagerScript.stoneRadius
 			Rigidbody body = stone.AddComponent<Rigidbody>();
@@ -137,7 +137,7 @@ public static class GamePrefabs
 		TournamentTable table = root.AddComponent<TournamentTable>();
 		for (int i = 0; i < 15; i++)
 		{
-			int level = (int)Math.Log(i + 1, 2), count = 1 << level;
+			int level = System.Numerics.BitOperations.Log2((uint)i + 1), count = 1 << level;
 			GameObject slot = MenuPrefabs.Quad("Pair" + i, 0.7f, 0.5f, root.transform, new Vector3((i + 1.5f - count) * 6f / count - 3f, 2.5f - 1.2f * level, 0));
 			slot.renderer.enabled = false;
 			table.tournamentFlags.Add(slot);

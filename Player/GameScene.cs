@@ -5,6 +5,7 @@ using UnityEngine;
 
 public static class GameSceneBuilder
 {
+	const int CameraFieldLayer = 9;	// SecondCameraScript's field
 	static readonly string[] countries = { "Russian", "Canada", "China", "Denmark", "France", "Germany", "Japan", "Norway", "Sweden", "Switzerland", "UK", "USA" };
 
 	// the legacy clips the code plays, with the lengths the game's phases wait on (skip: jump, slide until the drop line, drop)
@@ -19,18 +20,24 @@ public static class GameSceneBuilder
 
 	static void Build()
 	{
-		Host.TextCamera().camera.depth = 2;	// the GUI camera draws over the game's cameras
+		Camera gui = Host.TextCamera().camera;
+		gui.depth = 2;	// the GUI camera draws over the game's cameras,
+		gui.cullingMask |= 1 << CameraFieldLayer;	// the second camera's frame too
 		Add<ConfirmBoxScript>("ConfirmBox");
 
 		Camera main = Camera("MainCamera", null, 0);
 		main.tag = "MainCamera";
 		MainCameraScript mainScript = main.gameObject.AddComponent<MainCameraScript>();
-		mainScript.particle1 = MenuPrefabs.Node("Fireworks1", main.transform, Vector3.zero);
-		mainScript.particle2 = MenuPrefabs.Node("Fireworks2", main.transform, Vector3.zero);
-		// SecondCameraScript keeps its close button and field (TextCamera coordinates) under its own transform: the moving camera is a child
+		mainScript.particle1 = new GameObject("Fireworks1");
+		mainScript.particle2 = new GameObject("Fireworks2");
+		mainScript.particle1.transform.parent = mainScript.particle2.transform.parent = main.transform;
+		// SecondCameraScript keeps its close button and field (TextCamera coordinates) under its own transform, the camera is a child:
+		// it looks down on the house (the aim flag stays in x 0.27..4.47, z 34.3..41.3)
 		SecondCameraScript second = Add<SecondCameraScript>("SecondCamera");
 		second.cam = Camera("Camera", second.transform, 1).gameObject;
 		second.cam.AddComponent<ScriptingCamera>();
+		second.cam.transform.position = new Vector3(2.375f, 6.5f, 37.8f);
+		second.cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 
 		Add<GameManagerScript>("GameManager");
 		SceneManager();
@@ -73,9 +80,9 @@ public static class GameSceneBuilder
 		choose.idleMenAnim = GamePrefabs.Clip("idleMen", 2f);
 		choose.idleWomenAnim = GamePrefabs.Clip("idleWomen", 2f);
 
-		Add<MasterNetwork>("MasterNetwork").gameObject.AddComponent<PhotonView>();
-		new GameObject("NetworkLayer", typeof(NetworkLayer), typeof(RPC_Layer), typeof(PhotonView));
-		new GameObject("StoneSmothMove", typeof(StoneSmothMove), typeof(PhotonView));
+		Add<MasterNetwork>("MasterNetwork").gameObject.AddComponent<PhotonView>().viewID = 1;	// the scene's view ids, the same in both clients
+		new GameObject("NetworkLayer", typeof(NetworkLayer), typeof(RPC_Layer), typeof(PhotonView)).GetComponent<PhotonView>().viewID = 2;
+		new GameObject("StoneSmothMove", typeof(StoneSmothMove), typeof(PhotonView)).GetComponent<PhotonView>().viewID = 3;
 		foreach (System.Type helper in new[] { typeof(LocalFriends), typeof(InvitePanel), typeof(TurnPopupWindow), typeof(CurlingServerFunctions), typeof(AsyncMultiplayer), typeof(FBFakePush), typeof(AndroidPushReceiver) })
 			new GameObject(helper.Name, helper);
 	}
@@ -115,13 +122,13 @@ public static class GameSceneBuilder
 		return new GameObject(name).AddComponent<T>();
 	}
 
-	// a perspective camera of the 3D scene: everything but the GUI layer
+	// a perspective camera of the 3D scene: everything but the GUI layers
 	static Camera Camera(string name, Transform parent, float depth)
 	{
 		Camera camera = Add<Camera>(name);
 		camera.transform.parent = parent;
 		camera.depth = depth;
-		camera.cullingMask = ~(1 << MenuPrefabs.GuiLayer);
+		camera.cullingMask = ~(1 << MenuPrefabs.GuiLayer | 1 << CameraFieldLayer);
 		return camera;
 	}
 }

@@ -16,12 +16,14 @@ public class HostSettings
 	public string ResourcesPath;	// the Resources folder; null: 002_Assets/src/Assets/Resources above the executable
 	public int Port = 8093;	// the port on this machine that the hosts the code names go to
 	public TextWriter Log;	// the game's Debug.Log; null: dropped
+	public int PhotonPort = 5055;	// the port on this machine of the Photon cloud stand-in (PhotonNetwork.ServerAddress)
+	public string FacebookUser;	// "ID:NAME": the Facebook account signed in on the phone, token "token-ID"; null: none set
 }
 
 public static class Host
 {
 	public const string Commands = "commands: show, tap NAME, down X Y, move X Y, up, key Escape, answer N, wait SECONDS, quit";
-	static readonly string[] namedHosts = { "203.0.113.10", "graph.facebook.com", "store.dortador.com", "www.facebook.com" };
+	static readonly string[] namedHosts = { "203.0.113.10", "graph.facebook.com", "store.dortador.com", "www.facebook.com", "127.0.0.1" };	// 127.0.0.1: server_url of DortadorServerConfig
 	const int tapFrames = 2, settleFrames = 3;
 	static int reported;
 
@@ -40,6 +42,10 @@ public static class Host
 		EngineHost.HostMap.Clear();
 		foreach (string host in namedHosts)
 			EngineHost.HostMap[host] = "127.0.0.1:" + settings.Port;
+		PhotonNetwork.ServerAddress = "127.0.0.1:" + settings.PhotonPort;
+		string[] fb = (settings.FacebookUser ?? string.Empty).Split(new[] { ':' }, 2);
+		if (fb.Length == 2)
+			Device.Facebook.SignedInUser = new Device.FacebookUser { Id = fb[0], Name = fb[1], Token = "token-" + fb[0] };
 		// Script Execution Order
 		EngineHost.ExecutionOrder.Clear();
 		foreach (string first in new[] { "TextCamera", "ConfirmBoxScript", "OnMouseClick", "Localization" })

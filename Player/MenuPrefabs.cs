@@ -42,7 +42,7 @@ public static class MenuPrefabs
 		EngineHost.RegisterPrefab("Prefabs/InvitePanel/InviteCancel", () => Button("InviteCancel", 31, 2.4f, 0.55f, LocalizibleStrings.StringEtalon.Decline));
 		EngineHost.RegisterPrefab("Prefabs/InvitePanelButton", () => Plane("InvitePanelButton", 0.8f, 0.8f));
 		// the friends list (ScrollList, RubricScript, FriendsMenuItemScript, SavesMenuItemScript)
-		EngineHost.RegisterPrefab("Prefabs/ScrollList/Rubric", () => Button("Rubric", 0, ScrollList.listWidth, 0.6f));
+		EngineHost.RegisterPrefab("Prefabs/ScrollList/Rubric", () => Button("Rubric", 0, ScrollList.listWidth, 0.6f, string.Empty));	// its label: the rubric name
 		EngineHost.RegisterPrefab("Prefabs/ScrollList/InviteButton", () => TwoRendererButton("InviteButton", LocalizibleStrings.StringEtalon.PlayButtonInList));
 		EngineHost.RegisterPrefab("Prefabs/ScrollList/DeleteGameButton", () => TwoRendererButton("DeleteGameButton", LocalizibleStrings.StringEtalon.DeleteButton));
 		EngineHost.RegisterPrefab("Prefabs/ScrollList/InviteFriends", () => Labelled(Plane("InviteFriends", 2.4f, 0.55f), LocalizibleStrings.StringEtalon.InviteButtonInList));

@@ -1,6 +1,10 @@
 // Curling3D: the game on a console phone. Options (or environment): --lang CODE (CURLING_LANG, the device's language),
 // --data DIR (CURLING_DATA, persistent data), --port N (CURLING_PORT, this machine's port for the game server and the
-// outside hosts), --resources DIR (CURLING_RESOURCES), --log (the game's Debug.Log to stderr). Commands on stdin.
+// outside hosts), --resources DIR (CURLING_RESOURCES), --log (the game's Debug.Log to stderr), --photon-port N
+// (CURLING_PHOTON_PORT, the Photon cloud stand-in), --fb-user ID:NAME[,ID:NAME...] (CURLING_FB_USER: the first is signed in
+// to Facebook on this phone; all are registered, friends of each other, on the game server if this process started it).
+// The game server and the Photon cloud start here unless their port is taken (another player's: that one is used).
+// Commands on stdin.
 using System;
 using System.IO;
 using System.Text;
@@ -20,7 +24,23 @@ public static class Program
 		int port;
 		if (int.TryParse(Option(args, "--port", "CURLING_PORT"), out port))
 			settings.Port = port;
-		Server.GameServer.Start(settings.Port);	// the stand-in game server and Graph API, beside the phone
+		if (int.TryParse(Option(args, "--photon-port", "CURLING_PHOTON_PORT"), out port))
+			settings.PhotonPort = port;
+		string[] fbUsers = (Option(args, "--fb-user", "CURLING_FB_USER") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries);
+		settings.FacebookUser = fbUsers.Length > 0 ? fbUsers[0] : null;
+		try
+		{
+			Server.GameServer.Start(settings.Port);	// the stand-in game server and Graph API, beside the phone
+			string[] ids = Array.ConvertAll(fbUsers, u => u.Split(':')[0]);
+			foreach (string u in fbUsers)
+				Server.GameServer.AddFacebookUser(u.Split(':')[0], u.Substring(u.IndexOf(':') + 1), "token-" + u.Split(':')[0], ids);
+		}
+		catch (System.Net.HttpListenerException) { }	// another player's server on this port
+		try
+		{
+			Server.PhotonCloud.Start(settings.PhotonPort);
+		}
+		catch (System.Net.Sockets.SocketException) { }	// another player's cloud
 		Console.Write(Host.Boot(settings));
 		Console.WriteLine(Host.Commands);
 		string line;

@@ -12,7 +12,7 @@ public class MenuTests
 {
 	static readonly string[] mainMenu = { "Game", "Multiplayer", "Statistics", "Settings", "Help", "More Games" };
 
-	static string Start(string language = "en")
+	internal static string Start(string language = "en")
 	{
 		// a new process: no window left open and no menu built by an earlier test
 		WindowManager.activeWindows.Clear();
@@ -26,7 +26,7 @@ public class MenuTests
 
 	static string Resources([CallerFilePath] string source = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "../../002_Assets/src/Assets/Resources"));
 
-	static bool Shows(string screen, string text) => screen.Split('\n').Any(l => l.Contains("  " + text + "  ["));
+	internal static bool Shows(string screen, string text) => screen.Split('\n').Any(l => l.Contains("  " + text + "  ["));
 
 	static void AssertMainMenu(string screen)
 	{

@@ -1,0 +1,118 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The match against the computer in the game scene, played through the host by typed commands: the choose-team screen,
+// a throw by drag, the computer's throw, the score of an end (jobs 2-5)
+public class GameSceneTests
+{
+	static GameManagerScript Game => GameManagerScript.instance;
+	static SceneManagerScript Scene => SceneManagerScript.instance;
+
+	static bool PlayerToThrow => Game.currentPlayer != null && Game.currentPlayer.type == PlayerType.Human && Game.shouldCallPerformShoot
+		&& !Game.mainCameraScript.Moving() && !Game.gameInterface.HaveInfo() && !Game.gameInterface.IsShowInfo() && WindowManager.activeWindows.Count == 0;
+
+	// Normal difficulty (no help hand; the computer plays the second team), Game, "Play now" in the trial dialog, Start
+	static void StartMatch()
+	{
+		MenuTests.Start();
+		EngineHost.Seed(3);
+		foreach (string command in new[] { "tap Settings", "tap Normal", "tap BackButton", "tap Game", "tap Play now", "tap Start" })
+			Assert.Equal(string.Empty, Host.Execute(command));
+		Assert.Equal(GameState.Playing, Game.gameState);
+	}
+
+	// the finger from the stone up the sheet by dz metres (1.5: a draw to the house), then released
+	static void Throw(float dz)
+	{
+		Vector3 from = Camera.main.WorldToScreenPoint(Scene.startStonePosition), to = Camera.main.WorldToScreenPoint(Scene.startStonePosition + new Vector3(0, 0, dz));
+		Host.Execute(string.Format("down {0:0} {1:0}", from.x, from.y));
+		for (int i = 1; i <= 5; i++)
+			Host.Execute(string.Format("move {0:0} {1:0}", Mathf.Lerp(from.x, to.x, i / 5f), Mathf.Lerp(from.y, to.y, i / 5f)));
+		Host.Execute("up");
+	}
+
+	// plays on until done: a tap on the sky closes the messages and the score table; the player's stones are drawn to the house
+	static bool PlayUntil(Func<bool> done, float seconds)
+	{
+		for (float end = Time.time + seconds; Time.time < end && !done();)
+		{
+			if (Game.gameInterface.IsShowInfo())
+			{
+				Host.Execute("down 360 1000");
+				Host.Execute("up");
+			}
+			else if (PlayerToThrow)
+				Throw(1.5f);
+			Host.Execute("wait 0.5");
+		}
+		Assert.Empty(EngineHost.Exceptions);
+		return done();
+	}
+
+	// job 2
+	[Fact]
+	public void Game_OpensTheChooseTeamScreen_AndStartBeginsTheMatch()
+	{
+		MenuTests.Start();
+		Host.Execute("tap Game");
+		Host.Execute("tap Play now");
+		string screen = Host.Execute("show");
+		foreach (string label in new[] { "1 player", "2 players", "Tournament", "Men", "Women", "Player 1", "Player 2", "Canada", "USA", "Start" })
+			Assert.True(MenuTests.Shows(screen, label), label + " missing in\n" + screen);
+		Host.Execute("tap RightArrow");
+		Host.Execute("wait 1");
+		Assert.Equal(TeamCountry.Canada + 1, Global.firstCountry);
+		Assert.Equal(string.Empty, Host.Execute("tap Start"));
+		Assert.Equal(GameState.Playing, Game.gameState);
+		Assert.True(MenuTests.Shows(Host.Execute("show"), "End 1"));
+	}
+
+	// job 3
+	[Fact]
+	public void ThrowByDrag_TheStoneSlidesToTheHouseAndStops()
+	{
+		StartMatch();
+		Assert.True(PlayUntil(() => PlayerToThrow, 150));
+		GameObject stone = Game.currentStone;
+		Throw(1.5f);
+		Assert.True(EngineHost.RunUntil(() => stone.rigidbody.velocity.z > 3, 15), "not pushed");
+		Assert.True(EngineHost.RunUntil(() => Game.currentStone != stone, 90), "still sliding");
+		Assert.InRange(stone.transform.position.z, Scene.hogLine, Scene.backLine);
+	}
+
+	// job 4
+	[Fact]
+	public void ComputersTurn_ItThrowsPastTheHogLine()
+	{
+		StartMatch();
+		Assert.True(PlayUntil(() => Game.currentPlayer.type == PlayerType.Computer && Game.skipPhase == SkipPhase.Stoping, 150));
+		GameObject stone = Game.currentStone;
+		float farthest = 0;
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			if (stone)
+				farthest = Mathf.Max(farthest, stone.transform.position.z);
+			return Game.currentStone != stone;
+		}, 90));
+		Assert.True(farthest > Scene.hogLine, "the computer's stone stopped at " + farthest);
+		Assert.Equal(1, Game.secondPlayer.stoneUsed);
+	}
+
+	// job 5
+	[Fact]
+	public void AllStonesThrown_TheEndIsScored()
+	{
+		StartMatch();
+		Assert.True(PlayUntil(() => Game.endPlayed == 1, 900));
+		int first = Game.firstPlayer.score[0], second = Game.secondPlayer.score[0];
+		Assert.True(first == 0 || second == 0);
+		Assert.Equal(first, Game.firstPlayer.win);
+		Assert.Equal(second, Game.secondPlayer.win);
+		Assert.True(PlayUntil(() => Game.gameInterface.statisticPanel.scorePanel.activeInHierarchy, 10));
+		Host.Execute("wait 1");	// the score table slides in
+		string screen = Host.Execute("show");
+		Assert.Contains(" " + first + "  [First1]", screen);
+		Assert.Contains(" " + second + "  [Second1]", screen);
+	}
+}
