@@ -66,7 +66,7 @@ public enum GamePhase {
 	ImmediateHog,
 	PlayerWent,
 	ShootingStone,
-	StoneInGame
+	StoneInGame = PrepareFieldForShoot	// the stone waits in the game for its throw: the second camera's aim flag and enlarging
 };
 
 public enum DifficultyLevel {
