@@ -62,7 +62,9 @@ public static class Host
 		// the boot objects, kept across loads; their Start (Localization's too) runs before the menu is built
 		EngineHost.Build(() =>
 		{
-			new GameObject("Global").AddComponent<Global>();
+			GameObject global = new GameObject("Global");
+			global.AddComponent<Global>();
+			global.AddComponent<RateDialogCounter>();	// the receiver of the Java side's rate dialog
 			new GameObject("Localization").AddComponent<Localization>();
 			new GameObject("SoundManager").AddComponent<SoundManager>();
 			new GameObject("DortaDorPluginSystem").AddComponent<BaseComponentClass>();

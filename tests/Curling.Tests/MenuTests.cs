@@ -85,6 +85,10 @@ public class MenuTests
 		Host.Execute("answer 0");	// Continue
 		Assert.Equal(1, PlayerPrefs.GetInt("FirstClickOnMultiplayer", 0));
 		Assert.Null(Device.Dialogs.Open);
+		int asks = Global.needShowRateDialogCount;
+		Device.RateDialog.Show("Global");	// the Java side's own rate dialog: "Later" reaches RateDialogCounter
+		Host.Execute("answer 1");
+		Assert.Equal(asks - 1, Global.needShowRateDialogCount);
 	}
 
 	// job 9
