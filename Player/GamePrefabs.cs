@@ -78,7 +78,13 @@ public static class GamePrefabs
 			return stone;
 		});
 		Scene("NavigationFlag", () => new GameObject("NavigationFlag", typeof(MeshRenderer)));
-		Scene("IceCrumbs", () => new GameObject("IceCrumbs", typeof(ParticleEmitter)));
+		Scene("IceCrumbs", () =>	// a burst of crumbs per sweep stroke (the code never destroys them): gone with its particles
+		{
+			GameObject crumbs = new GameObject("IceCrumbs", typeof(ParticleEmitter));
+			crumbs.GetComponent<ParticleEmitter>().oneShot = true;
+			crumbs.AddComponent<ParticleAnimator>().autodestruct = true;
+			return crumbs;
+		});
 		Scene("MenBody", () => Body("MenBody", "man"));
 		Scene("WomenBody", () => Body("WomenBody", "woman"));
 		for (int i = 1; i <= 5; i++)

@@ -90,12 +90,13 @@ public static class Host
 		return textCamera;
 	}
 
-	// MainMenu: the GUI camera, the dialog boxes and the menu builder
+	// MainMenu: the GUI camera, the dialog boxes, the menu builder and the banner of invitations that come by push
 	static void BuildMenuScene()
 	{
 		TextCamera();
 		new GameObject("ConfirmBox").AddComponent<ConfirmBoxScript>();
 		new GameObject("Interface").AddComponent<InterfaceScript>();
+		new GameObject("InvitePanel").AddComponent<InvitePanel>();
 	}
 
 	// one typed command; returns what it prints
@@ -188,12 +189,12 @@ public static class Host
 			o.AppendLine("dialog: " + Device.Dialogs.Open);
 	}
 
-	// finger down on the centre of the named object's collider (or of the one its text sits on), a few frames, up
+	// finger down on the centre of the collider the text sits on (or of the named object's), a few frames, up
 	static void Tap(string name, StringBuilder o)
 	{
 		IEnumerable<GameObject> named = Object.FindObjectsOfType<GameObject>().Where(g => g.name == name || g.name == name + "(Clone)");
 		IEnumerable<GameObject> texts = Object.FindObjectsOfType<TextMesh>().Where(t => t.text.Trim() == name).Select(t => t.gameObject);
-		foreach (GameObject g in named.Concat(texts))
+		foreach (GameObject g in texts.Concat(named))	// the text on screen first: the buttons of a dialog can share one prefab name
 		{
 			Collider c = null;
 			for (Transform t = g.transform; t != null && c == null; t = t.parent)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's components without physics (UnityEngine.dll): Camera, renderers, MeshFilter, TextMesh, GUITexture/GUIText, Light, ParticleEmitter, AudioSource/AudioListener.
+// Stand-in for Unity's components without physics (UnityEngine.dll): Camera, renderers, MeshFilter, TextMesh, GUITexture/GUIText, Light, ParticleEmitter/ParticleAnimator, AudioSource/AudioListener.
 using System;
 using System.Linq;
 namespace UnityEngine {
@@ -133,16 +133,32 @@ namespace UnityEngine {
 		public Color color = Color.white;
 		public float intensity = 1, range = 10, spotAngle = 30;
 	}
+	// legacy particles: each lives minEnergy..maxEnergy seconds; emitted as a stream (per second) or, oneShot (the emitter's inspector
+	// setting), all at once; the particles' own random numbers, not UnityEngine.Random's
 	public class ParticleEmitter : Component {
-		public bool emit = true, enabled = true, useWorldSpace;
+		public bool emit = true, enabled = true, useWorldSpace, oneShot;
 		public Vector3 localVelocity, rndVelocity, worldVelocity;
 		public float minSize = 0.1f, maxSize = 0.1f, minEnergy = 3, maxEnergy = 3, minEmission = 50, maxEmission = 50;
-		internal int emitted;
-		public int particleCount => emitted;
-		public void Emit() => emitted += (int)Random.Range(minEmission, maxEmission);
-		public void Emit(int count) => emitted += count;
-		public void ClearParticles() => emitted = 0;
+		readonly System.Collections.Generic.List<float> deaths = new System.Collections.Generic.List<float>();
+		readonly System.Random rnd = new System.Random(1);
+		float stream; internal bool emitted;
+		float Range(float a, float b) => a + (b - a) * (float)rnd.NextDouble();
+		public int particleCount => deaths.Count;
+		public void Emit() => Emit((int)Range(minEmission, maxEmission));
+		public void Emit(int count) { for (int i = 0; i < count; i++) deaths.Add(Engine.time + Range(minEnergy, maxEnergy)); emitted |= count > 0; }
+		public void ClearParticles() => deaths.Clear();
+		internal void Advance(float dt) {
+			deaths.RemoveAll(t => t <= Engine.time);
+			ParticleAnimator animator = GetComponent<ParticleAnimator>();
+			if (animator != null && animator.autodestruct && emitted && deaths.Count == 0) { Object.Destroy(gameObject); return; }
+			if (!emit || !enabled) return;
+			if (oneShot) { if (deaths.Count == 0) Emit(); return; }
+			stream += Range(minEmission, maxEmission) * dt;
+			Emit((int)stream); stream -= (int)stream;
+		}
 	}
+	// autodestruct: the object goes when its emitter's particles are all gone
+	public class ParticleAnimator : Component { public bool autodestruct, doesAnimateColor = true; public Vector3 force, rndForce; public float damping = 1; }
 	public class AudioListener : Behaviour {
 		public static float volume { get; set; } = 1;
 		public static bool pause { get; set; }

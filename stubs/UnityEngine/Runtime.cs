@@ -237,7 +237,7 @@ namespace UnityEngine {
 			InvokePass();
 			RoutinePass(Phase.Update);
 			foreach (Component c in components.ToArray()) {
-				try { if (c is Animation a && a.isEnabled && a.go.activeInHierarchy) a.Advance(deltaTime); else if (c is AudioSource s) s.Advance(deltaTime); else if (c is Animator an) an.Advance(); }
+				try { if (c is Animation a && a.isEnabled && a.go.activeInHierarchy) a.Advance(deltaTime); else if (c is AudioSource s) s.Advance(deltaTime); else if (c is Animator an) an.Advance(); else if (c is ParticleEmitter pe && pe.go.activeInHierarchy) pe.Advance(deltaTime); }
 				catch (Exception e) { Report(e); }
 			}
 			Call("LateUpdate");

@@ -3,29 +3,35 @@ using UnityEngine;
 using Xunit;
 
 // The match against the computer in the game scene, played through the host by typed commands: the choose-team screen,
-// a throw by drag, the computer's throw, the score of an end (jobs 2-5)
+// a throw by drag aimed with the second camera, the computer's throw, the score of an end (jobs 2-5)
 public class GameSceneTests
 {
-	static GameManagerScript Game => GameManagerScript.instance;
-	static SceneManagerScript Scene => SceneManagerScript.instance;
+	internal static GameManagerScript Game => GameManagerScript.instance;
+	internal static SceneManagerScript Scene => SceneManagerScript.instance;
 
-	static bool PlayerToThrow => Game.currentPlayer != null && Game.currentPlayer.type == PlayerType.Human && Game.shouldCallPerformShoot
+	internal static bool PlayerToThrow => Game.currentPlayer != null && Game.currentPlayer.type == PlayerType.Human && Game.shouldCallPerformShoot
 		&& !Game.mainCameraScript.Moving() && !Game.gameInterface.HaveInfo() && !Game.gameInterface.IsShowInfo() && WindowManager.activeWindows.Count == 0;
 
-	// Normal difficulty (no help hand; the computer plays the second team), Game, "Play now" in the trial dialog, Start
-	static void StartMatch()
+	// Normal difficulty (no help hand; the computer plays the second team), Game, "Play now" in the trial dialog, the game type, Start
+	internal static void StartMatch(string gameType = "1 player")
 	{
 		MenuTests.Start();
 		EngineHost.Seed(3);
-		foreach (string command in new[] { "tap Settings", "tap Normal", "tap BackButton", "tap Game", "tap Play now", "tap Start" })
+		foreach (string command in new[] { "tap Settings", "tap Normal", "tap BackButton", "tap Game", "tap Play now", "tap " + gameType, "tap Start" })
 			Assert.Equal(string.Empty, Host.Execute(command));
-		Assert.Equal(GameState.Playing, Game.gameState);
+		Assert.Equal(gameType == "Tournament" ? GameState.ShowTournament : GameState.Playing, Game.gameState);
 	}
 
 	// the finger from the stone up the sheet by dz metres (1.5: a draw to the house), then released
-	static void Throw(float dz)
+	internal static void Throw(float dz)
 	{
-		Vector3 from = Camera.main.WorldToScreenPoint(Scene.startStonePosition), to = Camera.main.WorldToScreenPoint(Scene.startStonePosition + new Vector3(0, 0, dz));
+		Drag(Camera.main, Scene.startStonePosition, Scene.startStonePosition + new Vector3(0, 0, dz));
+	}
+
+	// the finger down on a world point as the camera shows it, moved to another, released
+	static void Drag(Camera camera, Vector3 fromPoint, Vector3 toPoint)
+	{
+		Vector3 from = camera.WorldToScreenPoint(fromPoint), to = camera.WorldToScreenPoint(toPoint);
 		Host.Execute(string.Format("down {0:0} {1:0}", from.x, from.y));
 		for (int i = 1; i <= 5; i++)
 			Host.Execute(string.Format("move {0:0} {1:0}", Mathf.Lerp(from.x, to.x, i / 5f), Mathf.Lerp(from.y, to.y, i / 5f)));
@@ -33,7 +39,7 @@ public class GameSceneTests
 	}
 
 	// plays on until done: a tap on the sky closes the messages and the score table; the player's stones are drawn to the house
-	static bool PlayUntil(Func<bool> done, float seconds)
+	internal static bool PlayUntil(Func<bool> done, float seconds)
 	{
 		for (float end = Time.time + seconds; Time.time < end && !done();)
 		{
@@ -68,12 +74,19 @@ public class GameSceneTests
 		Assert.True(MenuTests.Shows(Host.Execute("show"), "End 1"));
 	}
 
-	// job 3
+	// job 3: aimed with the second camera (a tap on it shows the house enlarged, its flag is dragged to the tee, Close), thrown by drag
 	[Fact]
 	public void ThrowByDrag_TheStoneSlidesToTheHouseAndStops()
 	{
 		StartMatch();
 		Assert.True(PlayUntil(() => PlayerToThrow, 150));
+		SecondCameraScript second = SecondCameraScript.instance;
+		Assert.Equal(string.Empty, Host.Execute("tap CameraField"));
+		Assert.True(second.showBigRect && second.showGameZone);
+		Drag(second.cam.camera, Scene.navigation_Flag.transform.position, Scene.houseCenter);
+		Assert.True(Vector3.Distance(Scene.navigation_Flag.transform.position, Scene.houseCenter) < 0.1f, Scene.navigation_Flag.transform.position.ToString());
+		Assert.Equal(string.Empty, Host.Execute("tap Close"));
+		Assert.False(second.showBigRect);
 		GameObject stone = Game.currentStone;
 		Throw(1.5f);
 		Assert.True(EngineHost.RunUntil(() => stone.rigidbody.velocity.z > 3, 15), "not pushed");

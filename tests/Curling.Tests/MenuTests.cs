@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,7 @@ public class MenuTests
 		WindowManager.activeWindows.Clear();
 		WindowManager.windowsDelegats.Clear();
 		InterfaceBuilder.currentMenuState = InterfaceBuilder.MenuState.None;
+		typeof(Global).GetField("getLocation", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);	// the save folder is found anew
 		string data = Path.Combine(Path.GetTempPath(), "curling-test-" + Guid.NewGuid().ToString("N"));
 		string boot = Host.Boot(new HostSettings { Language = language, DataPath = data, ResourcesPath = Resources() });
 		Assert.True(boot == string.Empty, boot);
