@@ -310,6 +310,7 @@ public class OnMouseClick : MonoBehaviour
 		if (isSavedGame)
 		{
 			MasterNetwork.photonView.RPC("onInvitationAboutSavedGameCofirm", MasterNetwork.inviterPlayer, PhotonNetwork.playerName, MasterNetwork.inviterPlayer.name, StonesSaveData.gameIdForRestore.ToString());
+			NetworkLayer.instance.StartCoroutine(StonesSaveData.synchronizeAbortedGameWithServer(StonesSaveData.gameIdForRestore));	// сохраненная партия: игра восстанавливается из сохранения
 		}
 		else if (InterfaceScript.isPushInviteRcieved)
 		{

@@ -543,6 +543,7 @@ public class StonesSaveData : MonoBehaviour
 		NetworkGameData gameToLoad = getSavedGame(gameId,false);
 		if (gameToLoad != null)
 		{
+			savedNetworkGames.lastGameId = gameId;
 			NetworkLayer.currentTurnPlayerName = gameToLoad.turnPlayerNameAfterLoad;
 			GameManagerScript.instance.StartGame();
 		}
