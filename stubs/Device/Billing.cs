@@ -7,10 +7,7 @@ namespace Device
 {
 	public static class Billing
 	{
-		// Products this account owns: none, unless a test adds some
-		public static readonly HashSet<string> OwnedProducts = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-		// A purchase attempt ends cancelled by the user; failed when this is set (or when the store knows no cancel)
-		public static bool FailPurchases;
+		// The products the game tried to buy; every attempt ends cancelled by the user (failed where the store knows no cancel)
 		public static readonly List<string> Attempts = new List<string>();
 	}
 
@@ -40,19 +37,14 @@ namespace Device
 
 		public override void OnInicialized() { Send(initReply); }
 
-		// The inventory query ends: complete only when the account owns something
-		void Restore() { Send(Billing.OwnedProducts.Count > 0 ? "RestoreComplete" : restoreFailed); }
+		// The inventory query ends: the account owns nothing to restore
+		void Restore() { Send(restoreFailed); }
 
 		// nokia/google/yandex answer the starting result (0 error, 1 already purchased, 2 started), the others whether it started
 		object Purchase(string id, bool startingResult)
 		{
 			Billing.Attempts.Add(id);
-			if (id != null && Billing.OwnedProducts.Contains(id))
-			{
-				Log.Write("store: " + id + " is already owned");
-				return startingResult ? 1 : (object)false;
-			}
-			bool fail = Billing.FailPurchases || cancelled == null;
+			bool fail = cancelled == null;
 			Log.Write("store: purchase of " + id + (fail ? " failed" : " cancelled") + " (unpaid)");
 			Send(fail ? failed : cancelled);
 			return startingResult ? 2 : (object)true;
@@ -69,19 +61,17 @@ namespace Device
 			case "plugin_refreshUserData":
 				Restore();
 				return true;
-			case "plugin_isPurchaseExist":
-			case "plugin_isItemPurchased":
-				return Arg(a, 0) != null && Billing.OwnedProducts.Contains(Arg(a, 0));
 			case "plugin_purchaseNonConcumableItem":
 			case "plugin_purchaseConsumableItem":
 				return Purchase(Arg(a, 0), true);
 			case "plugin_purchaseItem":
 				return Purchase(Arg(a, 0), false);
-			case "plugin_consumeNotEndedPurchase":	// no purchase is left unfinished
-				return false;
+			case "plugin_isPurchaseExist":	// the account owns nothing, and no purchase is left unfinished
+			case "plugin_isItemPurchased":
+			case "plugin_consumeNotEndedPurchase":
 			case "plugin_consumePurchaseByID":
 			case "plugin_consumeProduct":
-				return Arg(a, 0) != null && Billing.OwnedProducts.Remove(Arg(a, 0));
+				return false;
 			case "plugin_getPrice":
 			case "plugin_getPriceUnit":
 			case "plugin_getCurrency":

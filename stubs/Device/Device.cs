@@ -43,8 +43,6 @@ namespace Device
 			Dialogs.Clear();
 			Facebook.Reset();
 			Push.Reset();
-			Notifications.Shown.Clear();
-			Notifications.Alarms.Clear();
 			MoreGames.Opened.Clear();
 			Billing.Attempts.Clear();
 			Settings.WakeLockHeld = false;
@@ -185,24 +183,17 @@ namespace Device
 		internal static void Clear() { Save(new Dictionary<string, string>()); }
 	}
 
-	// The phone's network, routed as WWW routes it: a host mapped by EngineHost.HostMap (exact, else "*"), or this machine
+	// The phone's network, routed as WWW routes it (EngineHost.Route): a host mapped by EngineHost.HostMap, or this machine
 	static class Http
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		public static string Get(string url)
 		{
-			Uri u = new Uri(url);
-			string to;
-			if (!Settings.NetworkAvailable)
-				throw new HttpRequestException("no network");
-			if (!EngineHost.HostMap.TryGetValue(u.Host, out to) && !EngineHost.HostMap.TryGetValue("*", out to))
-			{
-				if (u.Host != "localhost" && u.Host != "127.0.0.1")
-					throw new HttpRequestException(u.Host + " is not reachable");
-				return client.GetStringAsync(u).GetAwaiter().GetResult();
-			}
-			return client.GetStringAsync((to.Contains("://") ? string.Empty : "http://") + to.TrimEnd('/') + u.PathAndQuery).GetAwaiter().GetResult();
+			string target = EngineHost.Route(url, out string why);
+			if (!Settings.NetworkAvailable || target == null)
+				throw new HttpRequestException(Settings.NetworkAvailable ? why : "no network");
+			return client.GetStringAsync(target).GetAwaiter().GetResult();
 		}
 	}
 }

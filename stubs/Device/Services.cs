@@ -98,10 +98,7 @@ namespace Device
 			yield return new Table("push", P + "parsecomponent.ParseComponentClass");
 			yield return new Table("push", P + "amazonpushcomponent.AmazonPushComponentClass");
 
-			yield return new Table("notifications", P + "localpushcomponent.LocalPushComponentClass") {
-				["plugin_createLocalPush"] = (t, a) => { Notifications.Shown.Add(JavaClass.Arg(a, 0) + ": " + JavaClass.Arg(a, 1)); return null; },
-				["plugin_createAlarmNotification"] = (t, a) => { Notifications.Alarms[JavaClass.Int(a, 4)] = JavaClass.Arg(a, 0) + ": " + JavaClass.Arg(a, 1) + " in " + JavaClass.Arg(a, 3) + " ms"; return null; },
-				["plugin_cancelAlarmNotification"] = (t, a) => { Notifications.Alarms.Remove(JavaClass.Int(a, 4)); return null; } };
+			yield return new Table("notifications", P + "localpushcomponent.LocalPushComponentClass");
 			yield return new Table("more games", P + "moregamescomponent.MoreGamesComponentClass") { ["plugin_openMoreGamesWindow"] = OpenMoreGames };
 			// the game is one package: its main expansion file is the package itself
 			yield return new Table("obb", P + "obbexpansioncomponent.OBBExpansionComponentClass") {

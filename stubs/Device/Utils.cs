@@ -85,13 +85,6 @@ namespace Device
 		}
 	}
 
-	// Local notifications shown now and alarms set for later (localpushcomponent)
-	public static class Notifications
-	{
-		public static readonly List<string> Shown = new List<string>();
-		public static readonly Dictionary<int, string> Alarms = new Dictionary<int, string>();
-	}
-
 	// The more-games web window (moregamescomponent): the URLs it opened
 	public static class MoreGames
 	{

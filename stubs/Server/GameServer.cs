@@ -36,14 +36,6 @@ namespace Server
 		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 		static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
-		// Statistics records as posted (gameResult, firstPlayerId, secondPlayerId, firstPlayerScore, secondPlayerScore, info)
-		public static readonly List<Dictionary<string, string>> Statistics = new List<Dictionary<string, string>>();
-		// The server's advert limits per day (ad_watching_service)
-		public static int MaxVideosPerDay = 5, MaxSettingsVideosPerDay = 3, MaxTournamentVideosPerDay = 3, MaxInterstitialsPerDay = 5;
-		public static int Port { get; private set; }
-		// "127.0.0.1:port": the value for EngineHost.HostMap["203.0.113.10"] and ["graph.facebook.com"]
-		public static string Address => "127.0.0.1:" + Port;
-
 		// The server's clock (UTC); setting it moves the clock, which keeps running from there
 		public static DateTime Now
 		{
@@ -57,9 +49,8 @@ namespace Server
 			lock (sync)
 			{
 				clockShift = TimeSpan.Zero; nextId = nextMsg = 0;
-				users.Clear(); subs.Clear(); sessions.Clear(); saves.Clear(); inbox.Clear(); Statistics.Clear(); graphUsers.Clear();
+				users.Clear(); subs.Clear(); sessions.Clear(); saves.Clear(); inbox.Clear(); graphUsers.Clear();
 			}
-			Port = port;
 			HttpListener l = new HttpListener();
 			l.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			l.Start();
@@ -115,7 +106,6 @@ namespace Server
 			["/services/send_message_service.php"] = r => { Box(r["uid"]).Add(new Msg { Id = ++nextMsg, Type = r["type"], Sender = r["senderGuid"], Text = r["message"] }); return nextMsg.ToString(); },
 			["/services/get_message_service.php"] = r => Json(new { message = Box(r["uid"]).Select(m => new { id = m.Id.ToString(), type = m.Type, senderGuid = m.Sender, message = m.Text }) }),
 			["/services/delete_message_service.php"] = r => { HashSet<string> ids = new HashSet<string>(r["mid"].Split(',').Select(s => s.Trim())); foreach (List<Msg> box in inbox.Values) box.RemoveAll(m => ids.Contains(m.Id.ToString())); return "OK"; },
-			["/services/ad_watching_service.php"] = AdWatching,
 		};
 
 		// "AddedTrial|NotExpiredTrial|ExpiredTrial|NotExpired|Expired@yyyy/MM/dd HH:mm:ss" (UserSubscription.CheckSubscriptionOnServer);
@@ -174,7 +164,6 @@ namespace Server
 			User first = UserById(r["firstPlayerId"]), second = UserById(r["secondPlayerId"]);
 			if (first == null || second == null || (r["gameResult"] != "0" && r["gameResult"] != "1"))
 				return new Fail(400, "unknown players or result");
-			Statistics.Add(new Dictionary<string, string>(r.F));
 			(r["gameResult"] == "0" ? first : second).Won++;
 			(r["gameResult"] == "0" ? second : first).Lost++;
 			return "OK";
@@ -208,16 +197,6 @@ namespace Server
 			string text = JsonSerializer.Serialize(new { text = r["messageAndroid"], name = r["title"], type = kind }, json);
 			Box(r["uid"]).Add(new Msg { Id = ++nextMsg, Type = "1", Sender = sender, Text = text, Push = r["type"] });
 			return "OK";
-		}
-
-		// "key=value;...": what the limits leave for today, from the counts the client posts
-		static object AdWatching(Req r)
-		{
-			int.TryParse(r["c_videos"], out int videos);
-			int.TryParse(r["c_inters"], out int inters);
-			return "is_video_available=" + (videos < MaxVideosPerDay ? 1 : 0) + ";is_inter_available=" + (inters < MaxInterstitialsPerDay ? 1 : 0)
-				+ ";max_video_on_day=" + MaxVideosPerDay + ";max_video_settings_on_day=" + MaxSettingsVideosPerDay
-				+ ";max_video_tournament_on_day=" + MaxTournamentVideosPerDay + ";max_interstitial_on_day=" + MaxInterstitialsPerDay + ";";
 		}
 
 		static User UserById(string id) { return users.FirstOrDefault(u => u.Id == id); }

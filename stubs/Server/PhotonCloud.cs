@@ -27,7 +27,6 @@ namespace Server
 		static readonly List<Peer> peers = new List<Peer>();
 		static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
 		static TcpListener listener;
-		public static int Port { get; private set; }
 
 		// throws SocketException when the port is taken
 		public static void Start(int port = 5055)
@@ -36,7 +35,6 @@ namespace Server
 			TcpListener l = new TcpListener(IPAddress.Loopback, port);
 			l.Start();
 			listener = l;
-			Port = port;
 			new Thread(() => Accept(l)) { IsBackground = true, Name = "PhotonCloud" }.Start();
 		}
 

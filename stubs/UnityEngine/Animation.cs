@@ -7,12 +7,9 @@ namespace UnityEngine {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum AnimationBlendMode { Blend, Additive }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers, BasedOnClipBounds, BasedOnUserBounds }
 	public class AnimationClip : Object {
 		internal float len = 1;
 		public float length { get => len; set => len = value; }
-		public float frameRate = 30;
 		public WrapMode wrapMode;
 		public bool legacy = true;
 		public Bounds localBounds;
@@ -22,7 +19,6 @@ namespace UnityEngine {
 		public string name;
 		public AnimationClip clip;
 		public float time, speed = 1, weight;
-		public float normalizedSpeed { get => speed * length; set => speed = length > 0 ? value / length : value; }
 		public float length => clip != null ? clip.length : 0;
 		public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
 		public WrapMode wrapMode;
@@ -30,9 +26,6 @@ namespace UnityEngine {
 		public bool enabled;
 		public AnimationBlendMode blendMode;
 		internal WrapMode Wrap => wrapMode != WrapMode.Default ? wrapMode : owner != null && owner.wrapMode != WrapMode.Default ? owner.wrapMode : WrapMode.Once;
-		public void AddMixingTransform(Transform mix) => AddMixingTransform(mix, true);
-		public void AddMixingTransform(Transform mix, bool recursive) { mixing.Add(mix); }
-		internal readonly List<Transform> mixing = new List<Transform>();
 		internal void Advance(float dt) {
 			if (!enabled) return;
 			time += dt * speed;
@@ -48,17 +41,13 @@ namespace UnityEngine {
 	}
 	public class Animation : Behaviour, IEnumerable {
 		internal List<AnimationState> states = new List<AnimationState>();
-		readonly Queue<string> queued = new Queue<string>();
 		public AnimationClip clip;
-		public bool playAutomatically = true, animatePhysics;
+		public bool playAutomatically = true;
 		public WrapMode wrapMode;
-		public AnimationCullingType cullingType;
 		public Bounds localBounds;
 		bool woke;
 		public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
 		public IEnumerator GetEnumerator() => states.ToList().GetEnumerator();
-		public int GetClipCount() => states.Count;
-		public AnimationClip GetClip(string name) => this[name]?.clip;
 		public void AddClip(AnimationClip clip, string newName) {
 			if (clip == null) { Debug.LogError("AddClip: clip is null"); return; }
 			AnimationState s = this[newName];
@@ -70,7 +59,6 @@ namespace UnityEngine {
 		public void RemoveClip(string clipName) => states.RemoveAll(s => s.name == clipName);
 		public void RemoveClip(AnimationClip clip) => states.RemoveAll(s => s.clip == clip);
 		public bool isPlaying => states.Any(s => s.enabled);
-		public bool IsPlaying(string name) => this[name]?.enabled == true;
 		AnimationState Default() => clip == null ? null : states.FirstOrDefault(s => s.clip == clip) ?? Add(clip);
 		AnimationState Add(AnimationClip c) { AddClip(c, c.name); return this[c.name]; }
 		public bool Play() => Default() != null && Play(Default().name, PlayMode.StopSameLayer);
@@ -93,18 +81,12 @@ namespace UnityEngine {
 			s.enabled = true; s.fadeOut = -1; s.weight = 1;
 		}
 		public void Blend(string animation, float targetWeight = 1, float fadeLength = 0.3f) { AnimationState s = this[animation]; if (s != null) { s.enabled = true; s.weight = targetWeight; } }
-		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) {
-			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode); else queued.Enqueue(animation);
-			return this[animation];
-		}
-		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) => PlayQueued(animation, queue, mode);
-		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; s.fadeOut = -1; } queued.Clear(); }
+		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; s.fadeOut = -1; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; s.fadeOut = -1; } }
 		public void Rewind() { foreach (AnimationState s in states) s.time = 0; }
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
 		// Sample applies the states at their current time: here it records that time
 		public void Sample() { foreach (AnimationState s in states) s.sampled = s.enabled ? s.time : -1; }
-		public void SyncLayer(int layer) { float t = states.Where(s => s.layer == layer && s.enabled).Select(s => s.normalizedTime).FirstOrDefault(); foreach (AnimationState s in states) if (s.layer == layer) s.normalizedTime = t; }
 		internal override void OnCloned(Component source) {
 			states = ((Animation)source).states.Select(s => new AnimationState { owner = this, name = s.name, clip = s.clip, time = s.time, speed = s.speed, weight = s.weight, wrapMode = s.wrapMode, layer = s.layer, enabled = s.enabled, blendMode = s.blendMode }).ToList();
 			woke = false;
@@ -112,38 +94,16 @@ namespace UnityEngine {
 		internal void Advance(float dt) {
 			if (!woke) { woke = true; if (playAutomatically && clip != null && !isPlaying) Play(); }
 			foreach (AnimationState s in states.ToArray()) s.Advance(dt);
-			if (queued.Count > 0 && !isPlaying) Play(queued.Dequeue());
 		}
-	}
-	public class RuntimeAnimatorController : Object { }
-	public struct AnimatorStateInfo {
-		internal int hash; internal float nt;
-		public bool IsName(string name) => hash == Animator.StringToHash(name);
-		public int nameHash => hash;
-		public float normalizedTime => nt;
-		public float length => 1;
 	}
 	// Animator: only the state name that CrossFade/Play asked for; the transition lasts until the end of that frame
 	public class Animator : Behaviour {
-		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1;
-		public bool applyRootMotion;
-		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		internal string state = ""; internal int transitionFrame = -1; internal float stateTime;
-		public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name ?? "") h = h * 31 + c; return h; } }
 		public void CrossFade(string stateName, float transitionDuration) => CrossFade(stateName, transitionDuration, -1);
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime = 0) { state = stateName; stateTime = normalizedTime; transitionFrame = Time.frameCount; }
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; stateTime = normalizedTime; transitionFrame = -1; }
 		public bool IsInTransition(int layerIndex) => transitionFrame == Time.frameCount;
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { hash = StringToHash(state), nt = stateTime };
-		public void SetBool(string name, bool value) => values[name] = value;
-		public bool GetBool(string name) => values.TryGetValue(name, out object v) && v is bool b && b;
-		public void SetFloat(string name, float value) => values[name] = value;
-		public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0;
-		public void SetInteger(string name, int value) => values[name] = value;
-		public int GetInteger(string name) => values.TryGetValue(name, out object v) && v is int i ? i : 0;
-		public void SetTrigger(string name) => values[name] = true;
-		public void ResetTrigger(string name) => values.Remove(name);
 		internal void Advance() { if (isEnabled && go.activeInHierarchy) stateTime += Time.deltaTime * speed; }
 	}
 }

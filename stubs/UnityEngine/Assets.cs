@@ -18,8 +18,6 @@ namespace UnityEngine {
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-		public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-		public int renderQueue { get => Get("#queue", 2000); set => props["#queue"] = value; }
 		public Color GetColor(string n) => Get(n, Color.white);
 		public void SetColor(string n, Color c) => props[n] = c;
 		public float GetFloat(string n) => Get(n, 0f);
@@ -28,25 +26,18 @@ namespace UnityEngine {
 		public void SetTexture(string n, Texture t) => props[n] = t;
 		public Vector2 GetTextureOffset(string n) => Get(n + "#offset", Vector2.zero);
 		public void SetTextureOffset(string n, Vector2 o) => props[n + "#offset"] = o;
-		public Vector2 GetTextureScale(string n) => Get(n + "#scale", Vector2.one);
-		public void SetTextureScale(string n, Vector2 s) => props[n + "#scale"] = s;
-		public bool HasProperty(string n) => true;
-		public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.props) props[kv.Key] = kv.Value; }
 	}
 	public class Texture : Object {
 		internal int w = 64, h = 64;
 		public virtual int width { get => w; set => w = value; }
 		public virtual int height { get => h; set => h = value; }
-		public FilterMode filterMode;
 		public TextureWrapMode wrapMode;
-		public int anisoLevel;
 	}
 	public class Texture2D : Texture {
 		public TextureFormat format;
 		byte[] data; Color[] pixels;
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
-		public int mipmapCount => 1;
 		Color[] Pixels => pixels ?? (pixels = new Color[Math.Max(0, w * h)]);
 		public bool LoadImage(byte[] bytes) {
 			if (bytes == null || bytes.Length == 0) return false;
@@ -65,14 +56,6 @@ namespace UnityEngine {
 			w = h = 8; return false;
 		}
 		static int BE(byte[] b, int o) => b[o] << 24 | b[o + 1] << 16 | b[o + 2] << 8 | b[o + 3];
-		public void LoadRawTextureData(byte[] bytes) { data = bytes; }
-		public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < w && y < h ? Pixels[y * w + x] : Color.clear;
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) Pixels[y * w + x] = c; }
-		public Color[] GetPixels() => (Color[])Pixels.Clone();
-		public void SetPixels(Color[] c) { pixels = (Color[])c.Clone(); }
-		public Color32[] GetPixels32() => Pixels.Select(c => (Color32)c).ToArray();
-		public void SetPixels32(Color32[] c) { pixels = c.Select(x => (Color)x).ToArray(); }
-		public bool Resize(int width, int height) { w = width; h = height; pixels = null; return true; }
 		public byte[] EncodeToPNG() {
 			// uncompressed (stored) zlib of the RGBA rows
 			Color[] px = Pixels; var raw = new MemoryStream();
@@ -86,7 +69,6 @@ namespace UnityEngine {
 			Chunk(png, "IHDR", ihdr.ToArray()); Chunk(png, "IDAT", z.ToArray()); Chunk(png, "IEND", new byte[0]);
 			return png.ToArray();
 		}
-		public byte[] EncodeToJPG() => EncodeToPNG();
 		static void WBE(Stream s, int v) { s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v); }
 		static void Chunk(Stream s, string type, byte[] d) {
 			WBE(s, d.Length); byte[] t = Encoding.ASCII.GetBytes(type); s.Write(t, 0, 4); s.Write(d, 0, d.Length);
@@ -95,20 +77,16 @@ namespace UnityEngine {
 		}
 	}
 	public class Mesh : Object {
-		Vector3[] verts = new Vector3[0], norms = new Vector3[0]; Vector2[] uvs = new Vector2[0], uvs2 = new Vector2[0]; int[] tris = new int[0]; Color[] cols = new Color[0];
+		Vector3[] verts = new Vector3[0]; Vector2[] uvs = new Vector2[0]; int[] tris = new int[0];
 		public Bounds bounds;
 		// arrays are copies both ways, as Unity's
 		public Vector3[] vertices { get => (Vector3[])verts.Clone(); set { verts = (Vector3[])(value ?? new Vector3[0]).Clone(); RecalculateBounds(); } }
-		public Vector3[] normals { get => (Vector3[])norms.Clone(); set => norms = (Vector3[])(value ?? new Vector3[0]).Clone(); }
 		public Vector2[] uv { get => (Vector2[])uvs.Clone(); set => uvs = (Vector2[])(value ?? new Vector2[0]).Clone(); }
-		public Vector2[] uv2 { get => (Vector2[])uvs2.Clone(); set => uvs2 = (Vector2[])(value ?? new Vector2[0]).Clone(); }
 		public int[] triangles { get => (int[])tris.Clone(); set => tris = (int[])(value ?? new int[0]).Clone(); }
-		public Color[] colors { get => (Color[])cols.Clone(); set => cols = (Color[])(value ?? new Color[0]).Clone(); }
 		public int vertexCount => verts.Length;
-		internal Mesh Copy() => new Mesh { name = name, verts = verts, norms = norms, uvs = uvs, uvs2 = uvs2, tris = tris, cols = cols, bounds = bounds };
-		public void Clear() { verts = new Vector3[0]; norms = new Vector3[0]; uvs = new Vector2[0]; uvs2 = new Vector2[0]; tris = new int[0]; cols = new Color[0]; bounds = new Bounds(); }
+		internal Mesh Copy() => new Mesh { name = name, verts = verts, uvs = uvs, tris = tris, bounds = bounds };
+		public void Clear() { verts = new Vector3[0]; uvs = new Vector2[0]; tris = new int[0]; bounds = new Bounds(); }
 		public void RecalculateBounds() { if (verts.Length == 0) { bounds = new Bounds(); return; } Bounds b = new Bounds(verts[0], Vector3.zero); foreach (Vector3 v in verts) b.Encapsulate(v); bounds = b; }
-		public void RecalculateNormals() { norms = verts.Select(v => Vector3.back).ToArray(); }
 		internal static Mesh Box(string name, Vector3 size) { Vector3 h = size * 0.5f; var v = new List<Vector3>(); for (int i = 0; i < 8; i++) v.Add(new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)); return new Mesh { name = name, vertices = v.Distinct().ToArray() }; }
 	}
 	public class Font : Object {
@@ -125,10 +103,6 @@ namespace UnityEngine {
 	public class AudioClip : Object {
 		internal float len = 1;
 		public float length => len;
-		public int samples => (int)(len * frequency);
-		public int channels => 1;
-		public int frequency => 44100;
-		public bool isReadyToPlay => true;
 	}
 	public static class Resources {
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();

@@ -2,27 +2,18 @@
 using System;
 using System.Linq;
 namespace UnityEngine {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public class Camera : Behaviour {
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, depth;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
-		public RenderTexture targetTexture;
 		float? fixedAspect;
 		public float aspect { get => fixedAspect ?? (pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1); set => fixedAspect = value; }
-		public void ResetAspect() => fixedAspect = null;
-		public bool isOrthoGraphic { get => orthographic; set => orthographic = value; }
 		public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
-		public float pixelWidth => pixelRect.width;
-		public float pixelHeight => pixelRect.height;
 		static bool Usable(Camera c) => !c.destroyed && c.isEnabled && c.go.activeInHierarchy;
 		public static Camera main => Engine.components.OfType<Camera>().FirstOrDefault(c => Usable(c) && c.go.CompareTag("MainCamera"));
 		public static Camera current => main;
 		public static Camera[] allCameras => Engine.components.OfType<Camera>().Where(Usable).ToArray();
-		public static int allCamerasCount => allCameras.Length;
 		float Tan => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 		public Vector3 WorldToViewportPoint(Vector3 p) {
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
@@ -45,11 +36,8 @@ namespace UnityEngine {
 		}
 		public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(ScreenToViewportPoint(s));
 	}
-	public class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { w = width; h = height; } }
 	public class Renderer : Component {
 		public bool enabled = true, castShadows = true, receiveShadows = true;
-		public int sortingOrder, lightmapIndex = -1;
-		public string sortingLayerName = "Default";
 		internal Material[] mats = new Material[0]; internal bool instanced;
 		public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { if (mats.Length == 0) mats = new Material[1]; else mats = (Material[])mats.Clone(); mats[0] = value; } }
 		public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])(value ?? new Material[0]).Clone(); }
@@ -74,12 +62,10 @@ namespace UnityEngine {
 		}
 	}
 	public class MeshRenderer : Renderer { }
-	public enum SkinQuality { Auto, Bone1, Bone2, Bone4 }
 	public class SkinnedMeshRenderer : Renderer {
 		public Transform[] bones = new Transform[0];
 		public Mesh sharedMesh;
 		public bool updateWhenOffscreen;
-		public SkinQuality quality;
 	}
 	public class MeshFilter : Component {
 		Mesh shared; bool own;
@@ -93,10 +79,9 @@ namespace UnityEngine {
 		public Font font;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
 		public TextAlignment alignment = TextAlignment.Left;
-		public float characterSize = 1, lineSpacing = 1, offsetZ, tabSize = 4;
+		public float characterSize = 1, lineSpacing = 1;
 		public int fontSize;
 		public FontStyle fontStyle;
-		public bool richText = true;
 		public Color color = Color.white;
 		// the box of the text in local space: a line is fontSize/10 units high at characterSize 1 (fontSize 0: the font's, taken as 32), a glyph half as wide
 		internal Bounds LocalBounds() {
@@ -107,7 +92,6 @@ namespace UnityEngine {
 		}
 	}
 	public class GUIElement : Behaviour {
-		public bool HitTest(Vector3 screenPosition) => GetScreenRect().Contains(screenPosition);
 		public virtual Rect GetScreenRect() => new Rect();
 	}
 	public class GUITexture : GUIElement {
@@ -120,7 +104,6 @@ namespace UnityEngine {
 		public string text = "";
 		public Font font;
 		public Material material;
-		public Vector2 pixelOffset;
 		public TextAnchor anchor;
 		public TextAlignment alignment;
 		public int fontSize;
@@ -131,22 +114,20 @@ namespace UnityEngine {
 	public class Light : Behaviour {
 		public LightType type = LightType.Point;
 		public Color color = Color.white;
-		public float intensity = 1, range = 10, spotAngle = 30;
+		public float intensity = 1;
 	}
 	// legacy particles: each lives minEnergy..maxEnergy seconds; emitted as a stream (per second) or, oneShot (the emitter's inspector
 	// setting), all at once; the particles' own random numbers, not UnityEngine.Random's
 	public class ParticleEmitter : Component {
-		public bool emit = true, enabled = true, useWorldSpace, oneShot;
-		public Vector3 localVelocity, rndVelocity, worldVelocity;
-		public float minSize = 0.1f, maxSize = 0.1f, minEnergy = 3, maxEnergy = 3, minEmission = 50, maxEmission = 50;
+		public bool emit = true, enabled = true, oneShot;
+		public Vector3 localVelocity, rndVelocity;
+		public float minEnergy = 3, maxEnergy = 3, minEmission = 50, maxEmission = 50;
 		readonly System.Collections.Generic.List<float> deaths = new System.Collections.Generic.List<float>();
 		readonly System.Random rnd = new System.Random(1);
 		float stream; internal bool emitted;
 		float Range(float a, float b) => a + (b - a) * (float)rnd.NextDouble();
-		public int particleCount => deaths.Count;
 		public void Emit() => Emit((int)Range(minEmission, maxEmission));
 		public void Emit(int count) { for (int i = 0; i < count; i++) deaths.Add(Engine.time + Range(minEnergy, maxEnergy)); emitted |= count > 0; }
-		public void ClearParticles() => deaths.Clear();
 		internal void Advance(float dt) {
 			deaths.RemoveAll(t => t <= Engine.time);
 			ParticleAnimator animator = GetComponent<ParticleAnimator>();
@@ -158,30 +139,25 @@ namespace UnityEngine {
 		}
 	}
 	// autodestruct: the object goes when its emitter's particles are all gone
-	public class ParticleAnimator : Component { public bool autodestruct, doesAnimateColor = true; public Vector3 force, rndForce; public float damping = 1; }
+	public class ParticleAnimator : Component { public bool autodestruct; public Vector3 force; }
 	public class AudioListener : Behaviour {
 		public static float volume { get; set; } = 1;
 		public static bool pause { get; set; }
 	}
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public float volume = 1, pitch = 1, minDistance = 1, maxDistance = 500, panLevel = 1, spatialBlend, dopplerLevel = 1;
-		public bool loop, playOnAwake = true, mute, ignoreListenerVolume, ignoreListenerPause, bypassEffects;
+		public float volume = 1, pitch = 1;
+		public bool loop, playOnAwake = true;
 		public int priority = 128;
-		public AudioRolloffMode rolloffMode;
 		internal bool playing, paused, woke; internal float t, delay;
 		public float time { get => t; set => t = value; }
 		public bool isPlaying => playing && !paused && (loop || clip == null || t < clip.length);
 		public void Play() { playing = clip != null; paused = false; t = 0; delay = 0; if (clip != null) EngineHost.PlayedSounds.Add(clip.name); }
 		public void Play(ulong delaySamples) { Play(); delay = delaySamples / 44100f; }
-		public void PlayDelayed(float d) { Play(); delay = d; }
 		public void Stop() { playing = false; paused = false; t = 0; }
 		public void Pause() => paused = true;
-		public void UnPause() => paused = false;
 		public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
 		public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) EngineHost.PlayedSounds.Add(c.name); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { if (c != null) EngineHost.PlayedSounds.Add(c.name); }
 		internal override void OnCloned(Component source) { playing = paused = woke = false; t = 0; }
 		internal void Advance(float dt) {
 			if (!isEnabled || !go.activeInHierarchy) return;

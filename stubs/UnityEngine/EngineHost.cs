@@ -42,15 +42,25 @@ namespace UnityEngine {
 		public static void Touch(Vector2 pos, TouchPhase phase) => Input.HostTouch(pos, phase);
 		public static void ReleaseTouch() => Input.HostRelease();
 		public static void PressKey(KeyCode key) => Input.HostKey(key);
-		// types text into the keyboard last opened by TouchScreenKeyboard.Open and closes it (done); false when none is open
-		public static bool KeyboardInput(string text) { TouchScreenKeyboard k = TouchScreenKeyboard.last; if (k == null || k.done) return false; k.text = text; k.done = true; k.active = false; return true; }
 		// the application goes to the background (true) and back (false): OnApplicationPause on every behaviour
 		public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
 		public static void Reset() {
 			Engine.Reset(); Input.Reset(); Physics.Reset(); Resources.Reset(); PlayerPrefs.Forget(); Debug.callbacks.Clear();
-			prefabs.Clear(); prefabCache.Clear(); javaClasses.Clear(); TouchScreenKeyboard.last = null;
+			prefabs.Clear(); prefabCache.Clear(); javaClasses.Clear();
 			QuitRequested = false; OpenedUrls.Clear(); Exceptions.Clear(); PlayedSounds.Clear();
 		}
 		public static void Seed(int seed) => Random.Seed(seed);
+		// the URL as WWW and the device send it: its host replaced by HostMap (exact host, else "*"); a mapped https URL goes as http unless the map value names a scheme
+		public static string Route(string url, out string why) {
+			why = null;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri u) || (u.Scheme != "http" && u.Scheme != "https")) { why = "malformed URL: " + url; return null; }
+			string to = HostMap.TryGetValue(u.Host, out string v) ? v : HostMap.TryGetValue("*", out v) ? v : null;
+			if (to == null) {
+				if (u.Host == "localhost" || u.Host == "127.0.0.1") return u.AbsoluteUri;
+				why = "host not reachable"; Log?.WriteLine("net: " + u.Host + " is not mapped: not sent (" + url + ")"); return null;
+			}
+			string scheme = "http"; if (to.Contains("://")) { scheme = to.Substring(0, to.IndexOf("://")); to = to.Substring(to.IndexOf("://") + 3); }
+			return scheme + "://" + to.TrimEnd('/') + u.PathAndQuery;
+		}
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine {
 	public struct Touch {
 		public int fingerId; public Vector2 position, deltaPosition, rawPosition; public float deltaTime; public int tapCount; public TouchPhase phase;
 	}
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 	public static class Input {
 		// host side: what the finger is doing now
 		static bool begin, release; static Vector2 hostPos;
@@ -42,16 +41,8 @@ namespace UnityEngine {
 		static bool Finger => active && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled;
 		public static int touchCount => active ? 1 : 0;
 		public static Touch GetTouch(int index) { if (!active || index != 0) throw new System.ArgumentException("Index out of bounds."); return touch; }
-		public static Touch[] touches => active ? new[] { touch } : new Touch[0];
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported => true;
-		public static bool mousePresent => false;
 		public static Vector3 mousePosition => new Vector3(mouse.x, mouse.y, 0);
 		public static bool anyKey => Finger || held.Count > 0;
-		public static bool anyKeyDown => active && touch.phase == TouchPhase.Began || down.Count > 0;
-		public static string inputString => "";
-		public static Vector3 acceleration => new Vector3(0, 0, -1);
-		public static DeviceOrientation deviceOrientation => DeviceOrientation.LandscapeLeft;
 		public static bool GetMouseButton(int button) => button == 0 && Finger;
 		public static bool GetMouseButtonDown(int button) => button == 0 && active && touch.phase == TouchPhase.Began;
 		public static bool GetMouseButtonUp(int button) => button == 0 && active && touch.phase == TouchPhase.Ended;
@@ -64,14 +55,11 @@ namespace UnityEngine {
 		public static bool GetKeyUp(string name) => GetKeyUp(Code(name));
 	}
 	public class TouchScreenKeyboard {
-		public string text; public bool done, wasCanceled, active = true;
+		public string text; public bool done, active = true;
 		public TouchScreenKeyboardType type;
-		public static bool hideInput;
-		public static bool isSupported => true;
-		internal static TouchScreenKeyboard last;
-		// EngineHost.KeyboardInput(text) types into the open keyboard and closes it
+		// no keyboard on the console phone: nothing is typed, the keyboard stays open
 		public static TouchScreenKeyboard Open(string text) => Open(text, TouchScreenKeyboardType.Default);
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "") => last = new TouchScreenKeyboard { text = text ?? "", type = keyboardType };
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "") => new TouchScreenKeyboard { text = text ?? "", type = keyboardType };
 	}
 	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
 }

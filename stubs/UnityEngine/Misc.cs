@@ -8,16 +8,10 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time => Engine.time;
 		public static float deltaTime => Engine.inFixed ? Engine.fixedStep : Engine.deltaTime;
-		public static float fixedDeltaTime => Engine.fixedStep;
 		public static float fixedTime => Engine.fixedTime;
 		public static float unscaledTime => Engine.unscaledTime;
-		public static float unscaledDeltaTime => Engine.frameStep;
-		public static float smoothDeltaTime => deltaTime;
-		public static float timeSinceLevelLoad => Engine.time - Engine.levelTime;
-		public static float realtimeSinceStartup => Engine.unscaledTime;
 		public static int frameCount => Engine.frame;
 		public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = Math.Max(0, value); }
-		public static float maximumDeltaTime = 0.333f;
 	}
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -42,29 +36,17 @@ namespace UnityEngine {
 		public static string ExtractStackTrace() => Environment.StackTrace;
 	}
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, XBOX360 = 10, PS3 = 9, Android = 11, LinuxPlayer = 13, FlashPlayer = 15, WebGLPlayer = 17, MetroPlayerX86 = 18, WSAPlayerX86 = 18, MetroPlayerX64 = 19, WSAPlayerX64 = 19, MetroPlayerARM = 20, WSAPlayerARM = 20, WP8Player = 21, BlackBerryPlayer = 22, TizenPlayer = 23 }
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public static class Application {
 		public static RuntimePlatform platform => EngineHost.Platform;
 		public static bool isEditor => false;
 		public static bool isWebPlayer => false;
-		public static bool isMobilePlatform => EngineHost.Platform == RuntimePlatform.Android || EngineHost.Platform == RuntimePlatform.IPhonePlayer;
 		public static bool isPlaying => true;
-		public static bool isLoadingLevel => Engine.pendingLevel != null;
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.PersistentDataPath); return EngineHost.PersistentDataPath; } }
 		public static string dataPath => EngineHost.DataPath;
-		public static string streamingAssetsPath => Path.Combine(EngineHost.DataPath, "StreamingAssets");
-		public static string temporaryCachePath => Path.Combine(EngineHost.PersistentDataPath, "cache");
-		public static string unityVersion => "4.6.9f1";
 		public static string version => "1.0";
 		public static string bundleIdentifier => EngineHost.BundleIdentifier;
-		public static SystemLanguage systemLanguage => SystemLanguage.English;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static int loadedLevel => Engine.sceneOrder.IndexOf(Engine.loadedLevel);
 		public static string loadedLevelName => Engine.loadedLevel;
-		public static int levelCount => Engine.sceneOrder.Count;
 		public static void LoadLevel(string name) => Engine.LoadLevel(name, null);
 		public static void LoadLevel(int index) => Engine.LoadLevel(index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : "#" + index, null);
 		public static AsyncOperation LoadLevelAsync(string name) { AsyncOperation op = new AsyncOperation(); Engine.LoadLevel(name, op); return op; }
@@ -75,11 +57,8 @@ namespace UnityEngine {
 		public static float GetStreamProgressForLevel(int levelIndex) => 1;
 		public static void OpenURL(string url) { EngineHost.Log?.WriteLine("Application.OpenURL: " + url); EngineHost.OpenedUrls.Add(url); }
 		public static void ExternalCall(string functionName, params object[] args) { string s = functionName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a?.ToString())) + ")"; EngineHost.Log?.WriteLine("Application.ExternalCall: " + s); EngineHost.OpenedUrls.Add("javascript:" + s); }
-		public static void ExternalEval(string script) => ExternalCall("eval", script);
 		public static void Quit() { EngineHost.QuitRequested = true; Engine.Broadcast("OnApplicationQuit"); }
 		public static void RegisterLogCallback(LogCallback handler) { Debug.callbacks.Clear(); if (handler != null) Debug.callbacks.Add(handler); }
-		public static void RegisterLogCallbackThreaded(LogCallback handler) => RegisterLogCallback(handler);
-		public static event LogCallback logMessageReceived { add => Debug.callbacks.Add(value); remove => Debug.callbacks.Remove(value); }
 		public static void CaptureScreenshot(string filename) => EngineHost.Log?.WriteLine("Application.CaptureScreenshot: " + filename);
 	}
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
@@ -88,14 +67,10 @@ namespace UnityEngine {
 	public static class Screen {
 		public static int width => EngineHost.ScreenWidth;
 		public static int height => EngineHost.ScreenHeight;
-		public static float dpi => 320;
 		public static bool fullScreen { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
-		public static bool showCursor { get; set; } = true;
 		public static Resolution currentResolution => new Resolution { width = EngineHost.ScreenWidth, height = EngineHost.ScreenHeight, refreshRate = 60 };
-		public static Resolution[] resolutions => new[] { currentResolution };
 		public static void SetResolution(int width, int height, bool fullscreen) { EngineHost.ScreenWidth = width; EngineHost.ScreenHeight = height; fullScreen = fullscreen; }
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
 	}
@@ -106,11 +81,6 @@ namespace UnityEngine {
 		public static DeviceType deviceType => DeviceType.Handheld;
 		public static string operatingSystem => "Android OS 4.4.2 / API-19";
 		public static int systemMemorySize => 2048;
-		public static int graphicsMemorySize => 512;
-		public static string deviceUniqueIdentifier => "0123456789abcdef0123456789abcdef";
-		public static string graphicsDeviceName => "stand-in";
-		public static int processorCount => Environment.ProcessorCount;
-		public static bool supportsAccelerometer => false;
 	}
 	// PlayerPrefs: kept in the file "playerprefs.txt" under Application.persistentDataPath (key, type and value per line, escaped)
 	public static class PlayerPrefs {
@@ -142,7 +112,6 @@ namespace UnityEngine {
 		public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Data.ContainsKey(key);
 		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
 		public static void DeleteAll() { Data.Clear(); Save(); }
 	}
@@ -159,7 +128,6 @@ namespace UnityEngine {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
 	public enum KeyCode {
 		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,

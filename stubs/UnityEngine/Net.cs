@@ -42,7 +42,7 @@ namespace UnityEngine {
 		public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" }) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
 			this.url = url;
-			string target = Route(url, out string why);
+			string target = EngineHost.Route(url, out string why);
 			if (target == null) { err = why; result = new byte[0]; task = Task.CompletedTask; return; }
 			var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, target);
 			string type = null;
@@ -66,31 +66,14 @@ namespace UnityEngine {
 				}
 			} catch (Exception e) { result = new byte[0]; err = (e.InnerException ?? e).Message; }
 		}
-		// the URL as sent: its host replaced by EngineHost.HostMap (exact host, else "*"); a mapped https URL goes as http unless the map value names a scheme
-		internal static string Route(string url, out string why) {
-			why = null;
-			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri u) || (u.Scheme != "http" && u.Scheme != "https")) { why = "malformed URL: " + url; return null; }
-			string to = EngineHost.HostMap.TryGetValue(u.Host, out string v) ? v : EngineHost.HostMap.TryGetValue("*", out v) ? v : null;
-			if (to == null) {
-				if (u.Host == "localhost" || u.Host == "127.0.0.1") return u.AbsoluteUri;
-				why = "host not reachable"; EngineHost.Log?.WriteLine("WWW: " + u.Host + " is not mapped: not sent (" + url + ")"); return null;
-			}
-			string scheme = "http"; if (to.Contains("://")) { scheme = to.Substring(0, to.IndexOf("://")); to = to.Substring(to.IndexOf("://") + 3); }
-			return scheme + "://" + to.TrimEnd('/') + u.PathAndQuery;
-		}
 		public bool isDone => task.IsCompleted;
 		public float progress => isDone ? 1 : 0.5f;
-		public float uploadProgress => isDone ? 1 : 0.5f;
-		public int bytesDownloaded => isDone ? result.Length : 0;
 		public string error => isDone ? err : null;
 		public byte[] bytes => isDone && !disposed ? result : new byte[0];
 		public int size => bytes.Length;
 		public string text => isDone && !disposed ? Encoding.UTF8.GetString(result).TrimStart('\uFEFF') : "";
 		public Dictionary<string, string> responseHeaders => isDone ? respHeaders : new Dictionary<string, string>();
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-		public Texture2D textureNonReadable => texture;
-		public AudioClip audioClip => new AudioClip { name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath) };
-		public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
 		public void Dispose() { disposed = true; }
 		public static string EscapeURL(string s) => EscapeURL(s, Encoding.UTF8);
 		public static string EscapeURL(string s, Encoding e) {

@@ -4,18 +4,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 namespace UnityEngine {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 	public class Object {
 		static int lastId;
 		internal int id = ++lastId;
 		internal static int NextId() => ++lastId;
 		internal bool destroyed;
 		string objName = "";
-		public HideFlags hideFlags;
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => id;
 		internal static bool Dead(Object o) => (object)o == null || o.destroyed;
 		public static bool operator ==(Object a, Object b) { bool da = Dead(a), db = Dead(b); return da || db ? da && db : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) => !(a == b);
@@ -27,7 +23,6 @@ namespace UnityEngine {
 		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
-		public static void DestroyObject(Object obj) => Engine.Destroy(obj, 0);
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject g = target is Component c ? c.gameObject : target as GameObject;
 			if (g != null) g.transform.root.gameObject.keep = true;
@@ -66,7 +61,6 @@ namespace UnityEngine {
 			bool was = activeInHierarchy; active = value;
 			if (was != activeInHierarchy) Engine.Activate(this, value);
 		}
-		public void SetActiveRecursively(bool value) { foreach (Transform t in tr.AllChildren().ToArray()) t.gameObject.SetActive(value); SetActive(value); }
 		public Component AddComponent(Type componentType) => Engine.AddComponent(this, componentType);
 		public T AddComponent<T>() where T : Component => (T)Engine.AddComponent(this, typeof(T));
 		public Component AddComponent(string className) { Type t = Engine.FindType(className); return t == null ? null : AddComponent(t); }
@@ -88,7 +82,6 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { foreach (Component c in comps.ToArray()) if (c is MonoBehaviour) Engine.Send(c, methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { foreach (Transform t in tr.SelfAndChildren().ToArray()) if (t.gameObject.activeInHierarchy) t.gameObject.SendMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { for (Transform t = tr; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, options); }
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Renderer renderer => GetComponent<Renderer>();
 		public Animation animation => GetComponent<Animation>();
@@ -102,13 +95,6 @@ namespace UnityEngine {
 		public static GameObject Find(string name) => Engine.Find(name);
 		public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.tagName == tag && g.activeInHierarchy);
 		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => !g.destroyed && g.tagName == tag && g.activeInHierarchy).ToArray();
-		public static GameObject CreatePrimitive(PrimitiveType type) {
-			GameObject g = new GameObject(type.ToString());
-			g.AddComponent<MeshFilter>(); g.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>(); else if (type == PrimitiveType.Plane || type == PrimitiveType.Quad) g.AddComponent<MeshCollider>(); else g.AddComponent<BoxCollider>();
-			return g;
-		}
 	}
 	public class Component : Object {
 		internal GameObject go;
@@ -153,25 +139,19 @@ namespace UnityEngine {
 				if (this is MonoBehaviour mb && mb.awoken && !destroyed && go != null && go.activeInHierarchy) Engine.Send(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled => isEnabled && go != null && go.activeInHierarchy;
 	}
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
-		public bool useGUILayout = true;
-		public static void print(object message) => Debug.Log(message);
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName, object value = null) {
 			var m = Engine.FindMethod(GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.Has(routine));
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time, repeat = -1 });
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time, repeat = repeatRate });
 		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.target == (object)this);
 		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
 		public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.target == (object)this && i.method == methodName);
@@ -191,7 +171,6 @@ namespace UnityEngine {
 		internal bool finished;
 		public bool isDone => finished;
 		public float progress => finished ? 1 : 0.9f;
-		public bool allowSceneActivation = true;
 		public int priority;
 	}
 	public class TrackedReference {

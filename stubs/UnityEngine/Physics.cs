@@ -5,9 +5,7 @@ using System.Linq;
 namespace UnityEngine {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
 	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-	public class PhysicMaterial : Object { public float bounciness, dynamicFriction = 0.6f, staticFriction = 0.6f; }
 	public struct RaycastHit {
 		public Vector3 point, normal; public float distance; internal Collider col;
 		public Collider collider => col;
@@ -21,12 +19,10 @@ namespace UnityEngine {
 		public GameObject gameObject => other?.gameObject;
 		public Transform transform => other?.transform;
 		public Rigidbody rigidbody => other?.attachedRigidbody;
-		public Vector3 relativeVelocity => rel;
 		public ContactPoint[] contacts => pts;
 	}
 	public abstract class Collider : Component {
 		public bool enabled = true, isTrigger;
-		public PhysicMaterial material, sharedMaterial;
 		public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>();
 		internal bool Usable => !destroyed && enabled && go.activeInHierarchy;
 		internal abstract bool Hit(Ray ray, out float dist, out Vector3 normal);
@@ -37,7 +33,6 @@ namespace UnityEngine {
 			return true;
 		}
 		public abstract Bounds bounds { get; }
-		public Vector3 ClosestPointOnBounds(Vector3 p) { Bounds b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, p)); }
 		// ray against a box of the local space (center, size), scaled and turned by the transform
 		internal bool HitBox(Ray ray, Vector3 c, Vector3 s, out float dist, out Vector3 normal) {
 			dist = 0; normal = Vector3.zero;
@@ -88,7 +83,7 @@ namespace UnityEngine {
 	}
 	// MeshCollider: the box of its mesh (a flat plane for the game's quads and planes); with no mesh, a unit square in the local XZ plane
 	public class MeshCollider : Collider {
-		public Mesh sharedMesh; public bool convex, smoothSphereCollisions;
+		public Mesh sharedMesh;
 		internal override void OnAdded() => sharedMesh = go.GetComponent<MeshFilter>()?.sharedMesh;
 		void Box(out Vector3 c, out Vector3 s) { if (sharedMesh != null && sharedMesh.vertexCount > 0) { c = sharedMesh.bounds.center; s = sharedMesh.bounds.size; } else { c = Vector3.zero; s = new Vector3(1, 0, 1); } }
 		internal override bool Hit(Ray ray, out float dist, out Vector3 normal) { Box(out Vector3 c, out Vector3 s); return HitBox(ray, c, s, out dist, out normal); }
@@ -100,45 +95,31 @@ namespace UnityEngine {
 		public override Bounds bounds { get { Vector3 s = Vector3.one * radius * 2; s[direction] = Math.Max(height, radius * 2); return BoxBounds(center, s); } }
 	}
 	public class Rigidbody : Component {
-		public Vector3 velocity, angularVelocity, centerOfMass;
-		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7, sleepVelocity = 0.14f;
-		public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
+		public Vector3 velocity, angularVelocity;
+		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
+		public bool isKinematic, detectCollisions = true, freezeRotation;
 		public RigidbodyInterpolation interpolation;
-		public CollisionDetectionMode collisionDetectionMode;
 		public RigidbodyConstraints constraints;
-		internal Vector3 force, torque; internal bool sleeping;
+		internal Vector3 force;
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-		public void MovePosition(Vector3 p) => transform.position = p;
-		public void MoveRotation(Quaternion r) => transform.rotation = r;
 		public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
 		public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
 		public void AddForce(Vector3 f, ForceMode mode) {
-			if (isKinematic) return; sleeping = false;
+			if (isKinematic) return;
 			switch (mode) { case ForceMode.Force: force += f / mass; break; case ForceMode.Acceleration: force += f; break; case ForceMode.Impulse: velocity += f / mass; break; default: velocity += f; break; }
 		}
-		public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(f), mode);
-		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) {
-			if (isKinematic) return; sleeping = false;
-			switch (mode) { case ForceMode.Force: torque += t / mass; break; case ForceMode.Acceleration: torque += t; break; case ForceMode.Impulse: angularVelocity += t / mass; break; default: angularVelocity += t; break; }
-		}
-		public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) => AddTorque(transform.TransformDirection(t), mode);
-		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() => sleeping = false;
-		public bool IsSleeping() => sleeping;
-		public Vector3 GetPointVelocity(Vector3 p) => velocity + Vector3.Cross(angularVelocity, p - transform.position);
-		internal override void OnCloned(Component source) { force = torque = Vector3.zero; }
+		internal override void OnCloned(Component source) { force = Vector3.zero; }
 		internal void Integrate(float dt) {
-			if (isKinematic) { force = torque = Vector3.zero; return; }
+			if (isKinematic) { force = Vector3.zero; return; }
 			// no ground here: gravity is left out, bodies keep the height they were given (the stones slide on the ice)
-			velocity += force * dt; angularVelocity += torque * dt; force = torque = Vector3.zero;
+			velocity += force * dt; force = Vector3.zero;
 			velocity *= Mathf.Clamp01(1 - drag * dt); angularVelocity *= Mathf.Clamp01(1 - angularDrag * dt);
 			if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
 			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
 			if (freezeRotation || (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) angularVelocity = Vector3.zero;
-			if (sleeping && (velocity != Vector3.zero || angularVelocity != Vector3.zero)) sleeping = false;
 			transform.position += velocity * dt;
 			float w = angularVelocity.magnitude;
 			if (w > 1e-6f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity / w) * transform.rotation;
@@ -163,8 +144,6 @@ namespace UnityEngine {
 				if (((1 << c.gameObject.layer) & layerMask) != 0 && c.Raycast(ray, out RaycastHit h, distance)) list.Add(h);
 			return list.OrderBy(h => h.distance).ToArray();
 		}
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
-			Engine.components.OfType<Collider>().Where(c => c.Usable && ((1 << c.gameObject.layer) & layerMask) != 0 && (c.ClosestPointOnBounds(position) - position).magnitude <= radius).ToArray();
 		static void Message(Component target, string name, Collision c) { foreach (Component m in target.gameObject.comps.ToArray()) if (m is MonoBehaviour mb && mb.awoken && !mb.destroyed) Engine.Send(mb, name, c); }
 		internal static void Step(float dt) {
 			List<Rigidbody> bodies = Engine.components.OfType<Rigidbody>().Where(r => !r.destroyed && r.gameObject.activeInHierarchy).ToList();

@@ -2,15 +2,11 @@
 using System;
 namespace UnityEngine.SocialPlatforms {
 	public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
-	public enum TimeScope { Today, Week, AllTime }
-	public enum UserScope { Global, FriendsOnly }
 	public struct Range { public int from, count; public Range(int fromValue, int valueCount) { from = fromValue; count = valueCount; } }
 	public interface IUserProfile { string userName { get; } string id { get; } bool isFriend { get; } UserState state { get; } Texture2D image { get; } }
 	public interface ILocalUser : IUserProfile { void Authenticate(Action<bool> callback); void LoadFriends(Action<bool> callback); IUserProfile[] friends { get; } bool authenticated { get; } bool underage { get; } }
 	public interface IAchievement { void ReportProgress(Action<bool> callback); string id { get; set; } double percentCompleted { get; set; } bool completed { get; } bool hidden { get; } DateTime lastReportedDate { get; } }
-	public interface IAchievementDescription { string id { get; set; } string title { get; } }
 	public interface IScore { void ReportScore(Action<bool> callback); string leaderboardID { get; set; } long value { get; set; } DateTime date { get; } string formattedValue { get; } string userID { get; } int rank { get; } }
-	public interface ILeaderboard { void LoadScores(Action<bool> callback); string id { get; set; } IScore[] scores { get; } bool loading { get; } }
 	public interface ISocialPlatform {
 		ILocalUser localUser { get; }
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
@@ -57,13 +53,9 @@ namespace UnityEngine {
 	}
 }
 namespace UnityEngine.SceneManagement {
-	public struct Scene { public string name; public int buildIndex; public bool isLoaded => name == Engine.loadedLevel; }
-	public enum LoadSceneMode { Single, Additive }
+	public struct Scene { public string name; }
 	public static class SceneManager {
-		public static Scene GetActiveScene() => new Scene { name = Engine.loadedLevel, buildIndex = Engine.sceneOrder.IndexOf(Engine.loadedLevel) };
 		public static void LoadScene(string sceneName) => Application.LoadLevel(sceneName);
 		public static void LoadScene(int sceneBuildIndex) => Application.LoadLevel(sceneBuildIndex);
-		public static AsyncOperation LoadSceneAsync(string sceneName) => Application.LoadLevelAsync(sceneName);
-		public static int sceneCount => 1;
 	}
 }

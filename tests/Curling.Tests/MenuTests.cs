@@ -26,7 +26,7 @@ public class MenuTests
 		return Host.Execute("show");
 	}
 
-	static string Resources([CallerFilePath] string source = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "../../002_Assets/src/Assets/Resources"));
+	internal static string Resources([CallerFilePath] string source = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "../../002_Assets/src/Assets/Resources"));
 
 	internal static bool Shows(string screen, string text) => screen.Split('\n').Any(l => l.Contains("  " + text + "  ["));
 

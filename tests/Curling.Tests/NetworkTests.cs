@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
 using System.Xml.Serialization;
@@ -84,8 +83,6 @@ public class NetworkTests : IDisposable
 
 	static GameManagerScript Game => GameManagerScript.instance;
 
-	static string Resources([CallerFilePath] string source = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "../../002_Assets/src/Assets/Resources"));
-
 	static int FreePort()
 	{
 		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
@@ -113,7 +110,7 @@ public class NetworkTests : IDisposable
 		WindowManager.activeWindows.Clear();
 		WindowManager.windowsDelegats.Clear();
 		InterfaceBuilder.currentMenuState = InterfaceBuilder.MenuState.None;
-		Assert.Equal(string.Empty, Host.Boot(new HostSettings { DataPath = data, ResourcesPath = Resources(), Port = port, PhotonPort = photonPort, FacebookUser = facebookUser }));
+		Assert.Equal(string.Empty, Host.Boot(new HostSettings { DataPath = data, ResourcesPath = MenuTests.Resources(), Port = port, PhotonPort = photonPort, FacebookUser = facebookUser }));
 	}
 
 	// the phone in this process plays on, half a second a step, until its screen shows what is awaited (or the time is up)
@@ -197,7 +194,7 @@ public class NetworkTests : IDisposable
 	}
 
 	// Bob's phone, a second process, with its own data
-	Phone Bob() => new Phone("--data", Data(), "--resources", Resources(), "--port", port.ToString(), "--photon-port", photonPort.ToString(), "--fb-user", "2:Bob");
+	Phone Bob() => new Phone("--data", Data(), "--resources", MenuTests.Resources(), "--port", port.ToString(), "--photon-port", photonPort.ToString(), "--fb-user", "2:Bob");
 
 	// Bob and Ann log in; Ann invites Bob from her friends list (the item by its name, then its Play button); Bob accepts;
 	// the room for two, the start signal: both play

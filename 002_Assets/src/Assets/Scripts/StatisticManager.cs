@@ -7,7 +7,6 @@ using System.Collections.Generic;
 /// </summary>
 public class PlayerStatistic
 {
-	public DifficultyLevel difficulty;
 	public TeamCountry firstCountry;
 	public TeamCountry secondCountry;
 	public PlayerType firstType;
@@ -45,7 +44,6 @@ public class StatisticManager
 		LoadStatistics();
 
 		PlayerStatistic record = new PlayerStatistic();
-		record.difficulty = difficulty;
 		record.firstCountry = firstCountry;
 		record.secondCountry = secondCountry;
 		record.firstType = firstPlayer.type;
@@ -78,7 +76,6 @@ public class StatisticManager
 		for (int i = 0; i < stats.Length; i++)
 		{
 			stats[i] = new PlayerStatistic();
-			stats[i].difficulty = (DifficultyLevel)binaryReader.ReadInt32();
 			stats[i].firstCountry = (TeamCountry)binaryReader.ReadInt32();
 			stats[i].secondCountry = (TeamCountry)binaryReader.ReadInt32();
 			stats[i].firstType = (PlayerType)binaryReader.ReadInt32();
@@ -105,7 +102,6 @@ public class StatisticManager
 		binaryWriter.Write(statCount);
 		for (int i = 0; i < statCount; i++)
 		{
-			binaryWriter.Write((int)stats[i].difficulty);
 			binaryWriter.Write((int)stats[i].firstCountry);
 			binaryWriter.Write((int)stats[i].secondCountry);
 			binaryWriter.Write((int)stats[i].firstType);

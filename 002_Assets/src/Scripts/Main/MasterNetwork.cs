@@ -195,7 +195,7 @@ public class MasterNetwork : MonoBehaviour
                 if (BaseFunctions.GetStringFromPreferences("GameBuyedButNotSubscribed", "false") == "true")
                 {
                     BaseFunctions.RemoveStringFromPreferences("GameBuyedButNotSubscribed");
-                    if (updateResult == UserSubscription.SubscriptionState.AddedTrial)
+                    if (updateResult == UserSubscription.SubscriptionState.Completed)
                     {
                         UserSubscription.UpdateSubscription(ExtendedUser.mainUser.idInServer, UserSubscription.currentServerTime, 31);
                     }
@@ -206,7 +206,7 @@ public class MasterNetwork : MonoBehaviour
                 if(BaseFunctions.GetStringFromPreferences("GameBuyedButNotSubscribed", "false") == "true")
                 {
                     BaseFunctions.RemoveStringFromPreferences("GameBuyedButNotSubscribed");
-                    if (updateResult == UserSubscription.SubscriptionState.AddedTrial)
+                    if (updateResult == UserSubscription.SubscriptionState.Completed)
                     {
                         UserSubscription.UpdateSubscription(ExtendedUser.mainUser.idInServer, UserSubscription.currentServerTime, 31);
                     }
@@ -224,7 +224,7 @@ public class MasterNetwork : MonoBehaviour
                 }
             }
 
-            if (updateResult == UserSubscription.SubscriptionState.AddedTrial)
+            if (updateResult == UserSubscription.SubscriptionState.Completed)
             {
                 if (Global.isFullGame)
                 {

@@ -25,7 +25,7 @@ public class UserSubscription : MonoBehaviour
 		NotExpired,
 		ExpiredTrial,
 		Expired,
-		GetStatusFailed
+		GetStatusFailed, Completed = AddedTrial, Unknown = AddedTrial
 	}
 
 	public enum ResolveSubcriptionResult

@@ -45,24 +45,11 @@ public class SaveGameDialog : MonoBehaviour {
 		WindowManager.RegisterNewWindow(dialogObject, saveGameDialogDelegate);
 	}
 
-	public static void saveGameDialogDelegate(WindowManager.PressedButton pressedButton)
+	// the answer is the one of the aborted game's question (savedGameId is the last game's id): saved on the server or declined and deleted
+	static void saveGameDialogDelegate(WindowManager.PressedButton pressedButton)
 	{
-		StonesSaveData.NetworkGameData networkGameData = StonesSaveData.getSavedGame(savedGameId, false);
-		bool isFirstPlayer = networkGameData.firstPlayerData.playerName == PhotonNetwork.player.name;
-
-		if (pressedButton == WindowManager.PressedButton.ButtonOk)
-		{
-			NetworkLayer.instance.StartCoroutine(StonesSaveData.saveGameToServer(savedGameId, false, isFirstPlayer ? StonesSaveData.GameStateOnServer.FirstPlayerSaveGame : StonesSaveData.GameStateOnServer.SecondPlayerSaveGame, networkGameData.stampIndex));
-		}
-		else
-		{
-			NetworkLayer.instance.StartCoroutine(StonesSaveData.updateGameStampIndexOnServer(savedGameId, isFirstPlayer ? StonesSaveData.GameStateOnServer.FirstPlayerDeclineSaveGame : StonesSaveData.GameStateOnServer.SecondPlayerDeclineSaveGame, networkGameData.stampIndex, false));
-			StonesSaveData.deleteSavedNetworkGame(savedGameId);
-		}
-
-		StonesSaveData.savedNetworkGames.isLastNetworkGameAborted = false;
-		StonesSaveData.savedNetworkGames.lastGameId = 0;
-		StonesSaveData.saveDataFile();
+		StonesSaveData.savedNetworkGames.lastGameId = savedGameId;
+		OnMouseClick.saveAbortedGameDelegate(pressedButton);
 		dialogObject = null;
 		ChooseTeamInterfaceScript.showChooseInterface();
 	}

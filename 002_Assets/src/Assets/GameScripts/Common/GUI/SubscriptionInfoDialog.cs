@@ -47,7 +47,7 @@ public class SubscriptionInfoDialog : MonoBehaviour {
         }
 
         string dateLabel = Localization.GetText(LocalizibleStrings.StringEtalon.SubscriptionExpirationDate);
-		if (UserSubscription.subscriptionState == UserSubscription.SubscriptionState.AddedTrial || UserSubscription.subscriptionState == UserSubscription.SubscriptionState.NotExpiredTrial)
+		if (UserSubscription.subscriptionState == UserSubscription.SubscriptionState.Unknown || UserSubscription.subscriptionState == UserSubscription.SubscriptionState.NotExpiredTrial)
 		{
             dateLabel = Localization.GetText(LocalizibleStrings.StringEtalon.TrialExpirationDate);
 		}
@@ -99,7 +99,7 @@ public class SubscriptionInfoDialog : MonoBehaviour {
 		}
 		else if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			if (UserSubscription.subscriptionState == UserSubscription.SubscriptionState.NotExpired || UserSubscription.subscriptionState == UserSubscription.SubscriptionState.NotExpiredTrial || UserSubscription.subscriptionState == UserSubscription.SubscriptionState.AddedTrial)
+			if (UserSubscription.subscriptionState == UserSubscription.SubscriptionState.NotExpired || UserSubscription.subscriptionState == UserSubscription.SubscriptionState.NotExpiredTrial || UserSubscription.subscriptionState == UserSubscription.SubscriptionState.Unknown)
 			{
 				Debug.Log("1");
 				if (string.IsNullOrEmpty(BaseFunctions.GetStringFromPreferences("PayFbAccount", string.Empty)))
