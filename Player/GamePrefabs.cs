@@ -7,11 +7,13 @@ using UnityEngine;
 
 public static class GamePrefabs
 {
-	// a stone of 20 kg with linear drag (the engine's Rigidbody: v *= 1 - drag dt): the push AddForce(F) over one 0.02 s step gives
-	// v0 = 0.02 F / 20 and the stone slides v0 / drag further; the skip lets it go at z 9.6, so the computer's draw to the tee
-	// (ComputerPlayer: F = 3550 + 600 (z - 33.225) / 8.225 = 4016 for z 39.62) stops on the tee, the player's strongest
-	// draw (1820 x 2.33) at the back line and the full push (1820 x 3) is a take-out
-	public const float StoneMass = 20f, StoneDrag = 0.136f;
+	// a stone of 20 kg that slides on the ice with the friction of their materials (Unity averages the two: a deceleration of 0.112 g),
+	// no drag; the project's fixed timestep 0.04 s: the push AddForce(F) over one step gives v0 = 0.1 + 0.04 F / 20. Measured from the
+	// skip's release at z 9.9: ComputerPlayer's 3550 stops at z 33.05 (hog line 33.225), 4150 at 41.55 (gameRect's far end 41.45);
+	// its draw to the tee (4016) aimed 1.83 aside with angForce -162 / 162 rests at x 2.37 / 2.38, z 39.60 (tee 2.375, 39.62), aimed
+	// 2.2 aside with 180 at x 2.23; the player's weakest throw (3334) at z 30.31, short of the hog line. With a step of 0.02 no mass or
+	// friction does it: the sideways push of ApplyAngularForce (per second) against the push (per step) curls a 162 draw 4.4 m
+	public const float FixedTimestep = 0.04f, StoneMass = 20f, StoneFriction = 0.112f, IceFriction = 0.112f;
 	const string ScenePath = "Scene/GameScene/";
 
 	public static void Register()
@@ -64,10 +66,11 @@ public static class GamePrefabs
 			GameObject stone = new GameObject("Stone");
 			stone.AddComponent<StoneScript>();	// the first MonoBehaviour: StoneScript.OnCollisionEnter takes the other stone's first one for its StoneScript
 			stone.AddComponent<MeshRenderer>();
-			stone.AddComponent<SphereCollider>().radius = 0.145f;	// SceneManagerScript.stoneRadius
+			SphereCollider collider = stone.AddComponent<SphereCollider>();
+			collider.radius = 0.145f;	// SceneManagerScript.stoneRadius
+			collider.sharedMaterial = new PhysicMaterial { name = "Stone", dynamicFriction = StoneFriction };
 			Rigidbody body = stone.AddComponent<Rigidbody>();
 			body.mass = StoneMass;
-			body.drag = StoneDrag;
 			body.constraints = RigidbodyConstraints.FreezePositionY;	// the engine has no ground: the ice holds the stone at its height
 			return stone;
 		});

@@ -44,6 +44,7 @@ public static class GameSceneBuilder
 		BoxCollider ice = Add<BoxCollider>("Ice");	// the sheet: x 0.14..4.62, z 0..44.5, at y 0
 		ice.center = new Vector3(2.38f, 0, 22.25f);
 		ice.size = new Vector3(4.48f, 0, 44.5f);
+		ice.sharedMaterial = new PhysicMaterial { name = "Ice", dynamicFriction = GamePrefabs.IceFriction };
 		Add<MeshObjectScript>("Hack");
 		foreach (ForceArrowClassScript arrow in new ForceArrowClassScript[] { Add<ForceArrowScript>("ForceArrow"), Add<AngularForceArrowScript>("AngularForceArrow") })
 		{

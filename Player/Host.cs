@@ -34,6 +34,7 @@ public static class Host
 		EngineHost.Platform = RuntimePlatform.Android;
 		EngineHost.ScreenWidth = 720;	// a portrait phone: TextCamera makes the GUI 6.75 units wide
 		EngineHost.ScreenHeight = 1280;
+		Time.fixedDeltaTime = GamePrefabs.FixedTimestep;
 		if (settings.DataPath != null)
 			EngineHost.PersistentDataPath = settings.DataPath;
 		EngineHost.ResourcesPath = settings.ResourcesPath ?? FindResources();

@@ -9,6 +9,7 @@ namespace UnityEngine {
 		public static float time => Engine.time;
 		public static float deltaTime => Engine.inFixed ? Engine.fixedStep : Engine.deltaTime;
 		public static float fixedTime => Engine.fixedTime;
+		public static float fixedDeltaTime { get => Engine.fixedStep; set => Engine.fixedStep = value; }
 		public static float unscaledTime => Engine.unscaledTime;
 		public static int frameCount => Engine.frame;
 		public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = Math.Max(0, value); }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics (UnityEngine.dll): colliders with ray casts, Rigidbody integration with drag, sphere contacts and collision messages. Plain math, no engine.
+// Stand-in for Unity's physics (UnityEngine.dll): colliders with ray casts, Rigidbody integration with drag and sliding friction, sphere contacts and collision messages. Plain math, no engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,8 +21,11 @@ namespace UnityEngine {
 		public Rigidbody rigidbody => other?.attachedRigidbody;
 		public ContactPoint[] contacts => pts;
 	}
+	// the surface of a collider: a body sliding on another collider slows by the average of their dynamic frictions (Unity's default combine) times g
+	public class PhysicMaterial : Object { public float dynamicFriction; }
 	public abstract class Collider : Component {
 		public bool enabled = true, isTrigger;
+		public PhysicMaterial sharedMaterial;
 		public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>();
 		internal bool Usable => !destroyed && enabled && go.activeInHierarchy;
 		internal abstract bool Hit(Ray ray, out float dist, out Vector3 normal);
@@ -110,7 +113,7 @@ namespace UnityEngine {
 			switch (mode) { case ForceMode.Force: force += f / mass; break; case ForceMode.Acceleration: force += f; break; case ForceMode.Impulse: velocity += f / mass; break; default: velocity += f; break; }
 		}
 		internal override void OnCloned(Component source) { force = Vector3.zero; }
-		internal void Integrate(float dt) {
+		internal void Integrate(float dt, List<Collider> grounds) {
 			if (isKinematic) { force = Vector3.zero; return; }
 			// no ground here: gravity is left out, bodies keep the height they were given (the stones slide on the ice)
 			velocity += force * dt; force = Vector3.zero;
@@ -119,10 +122,24 @@ namespace UnityEngine {
 			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
+			// sliding on a collider: its friction, pressed by gravity, against the whole velocity until the body stops
+			float slow = SlidingFriction(grounds) * Physics.gravity.magnitude * dt, speed = velocity.magnitude;
+			if (slow > 0) velocity = speed > slow ? velocity * (1 - slow / speed) : Vector3.zero;
 			if (freezeRotation || (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) angularVelocity = Vector3.zero;
 			transform.position += velocity * dt;
 			float w = angularVelocity.magnitude;
 			if (w > 1e-6f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity / w) * transform.rotation;
+		}
+		// the friction of the body's sphere touching a collider that no body holds (the ice), both with a material
+		float SlidingFriction(List<Collider> grounds) {
+			SphereCollider s = GetComponent<SphereCollider>();
+			if (s == null || !s.Usable || s.isTrigger || s.sharedMaterial == null) return 0;
+			Vector3 c = s.WorldCenter;
+			foreach (Collider g in grounds) {
+				Bounds b = g.bounds;
+				if (Vector3.Distance(c, Vector3.Max(b.min, Vector3.Min(b.max, c))) <= s.WorldRadius) return (s.sharedMaterial.dynamicFriction + g.sharedMaterial.dynamicFriction) / 2;
+			}
+			return 0;
 		}
 	}
 	public static class Physics {
@@ -147,7 +164,8 @@ namespace UnityEngine {
 		static void Message(Component target, string name, Collision c) { foreach (Component m in target.gameObject.comps.ToArray()) if (m is MonoBehaviour mb && mb.awoken && !mb.destroyed) Engine.Send(mb, name, c); }
 		internal static void Step(float dt) {
 			List<Rigidbody> bodies = Engine.components.OfType<Rigidbody>().Where(r => !r.destroyed && r.gameObject.activeInHierarchy).ToList();
-			foreach (Rigidbody r in bodies) r.Integrate(dt);
+			List<Collider> grounds = Engine.components.OfType<Collider>().Where(c => c.sharedMaterial != null && c.Usable && !c.isTrigger && c.attachedRigidbody == null).ToList();
+			foreach (Rigidbody r in bodies) r.Integrate(dt, grounds);
 			var spheres = bodies.Where(r => !r.isKinematic && r.detectCollisions).Select(r => r.GetComponent<SphereCollider>()).Where(s => s != null && s.Usable && !s.isTrigger).ToList();
 			var now = new HashSet<(SphereCollider, SphereCollider)>();
 			for (int i = 0; i < spheres.Count; i++) for (int j = i + 1; j < spheres.Count; j++) {

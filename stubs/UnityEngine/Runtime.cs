@@ -22,7 +22,8 @@ namespace UnityEngine {
 		static int deferDepth; static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
 		internal static int frame;
 		internal static float time, deltaTime, unscaledTime, fixedTime, timeScale = 1, levelTime;
-		internal const float frameStep = 1f / 30f, fixedStep = 0.02f;
+		internal const float frameStep = 1f / 30f;
+		internal static float fixedStep = 0.02f;
 		enum Phase { Update, Fixed, EndOfFrame }
 
 		internal static void Reset() {

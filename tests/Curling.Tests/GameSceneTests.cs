@@ -16,7 +16,7 @@ public class GameSceneTests
 	internal static void StartMatch(string gameType = "1 player")
 	{
 		MenuTests.Start();
-		EngineHost.Seed(3);
+		EngineHost.Seed(4);
 		foreach (string command in new[] { "tap Settings", "tap Normal", "tap BackButton", "tap Game", "tap Play now", "tap " + gameType, "tap Start" })
 			Assert.Equal(string.Empty, Host.Execute(command));
 		Assert.Equal(gameType == "Tournament" ? GameState.ShowTournament : GameState.Playing, Game.gameState);
@@ -92,6 +92,47 @@ public class GameSceneTests
 		Assert.True(EngineHost.RunUntil(() => stone.rigidbody.velocity.z > 3, 15), "not pushed");
 		Assert.True(EngineHost.RunUntil(() => Game.currentStone != stone, 90), "still sliding");
 		Assert.InRange(stone.transform.position.z, Scene.hogLine, Scene.backLine);
+	}
+
+	// job 3: the finger beside the stone, ahead and to the right, sets a clockwise spin; the drag up the sheet throws it to the tee:
+	// it curls to the right and comes to rest in the house
+	[Fact]
+	public void ThrowWithSpin_CurlsToItsSide_AndRestsInTheHouse()
+	{
+		StartMatch();
+		Assert.True(PlayUntil(() => PlayerToThrow, 150));
+		Vector3 beside = Scene.startStonePosition + new Vector3(0.45f, 0, 0.3f);
+		Drag(Camera.main, beside, beside + new Vector3(0.05f, 0, -0.05f));
+		Assert.True(Game.angularForce > 20, "spin " + Game.angularForce);
+		GameObject stone = Game.currentStone;
+		Throw(1.5f);
+		Assert.True(EngineHost.RunUntil(() => Game.currentStone != stone, 90), "still sliding");
+		Vector3 rest = stone.transform.position;
+		Assert.True(rest.x > Scene.houseCenter.x + 0.3f && Vector3.Distance(rest, Scene.houseCenter) < Scene.houseRadius, rest.ToString());
+	}
+
+	// job 3: a throw too weak to reach the hog line stops short of it and is removed with its message
+	[Fact]
+	public void WeakThrow_StopsShortOfTheHogLine_AndIsRemoved()
+	{
+		StartMatch();
+		Assert.True(PlayUntil(() => PlayerToThrow, 150));
+		GameObject stone = Game.currentStone;
+		float farthest = 0;
+		Throw(0.2f);
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			if (stone)
+				farthest = Mathf.Max(farthest, stone.transform.position.z);
+			return Game.currentStone != stone;
+		}, 90));
+		Assert.True(farthest > 20 && farthest < Scene.hogLine, "the stone stopped at " + farthest);
+		Assert.False(stone);
+		Assert.DoesNotContain(stone, Scene.stones);
+		Assert.True(EngineHost.RunUntil(() => Game.gameInterface.IsShowInfo(), 15));
+		Host.Execute("wait 1");	// the message box comes in
+		string screen = Host.Execute("show");
+		Assert.True(screen.Replace(" / ", "").Contains(Localization.GetInstance().GetText("Game_Msg_StoneIsOut")), screen);	// its lines joined
 	}
 
 	// job 4

@@ -23,7 +23,7 @@ public class SinglePlayerTests
 		Assert.Equal(PlayerType.Human, Game.secondPlayer.type);
 	}
 
-	// job 7: 8 teams in the first round; the easy first match (seed 3: the player wins); the table again after it, the winner moved on;
+	// job 7: 8 teams in the first round; the easy first match (seed 4: the player wins 8:0); the table again after it, the winner moved on;
 	// kept in tournament.bin, resumed at the table
 	[Fact]
 	public void Tournament_EightTeams_TheTableBetweenGames_SavedInTournamentBin()
@@ -73,7 +73,7 @@ public class SinglePlayerTests
 		Assert.Contains(Text(LocalizibleStrings.StringEtalon.ResumeGameMessage), Host.Execute("show"));
 		Host.Execute("tap " + Text(LocalizibleStrings.StringEtalon.OkButton));
 		Assert.Equal(LoadGameAction.LoadLastGame, Global.gameAction);
-		Vector3[] after = stones();	// where they were (a stone at rest still creeps a little under drag)
+		Vector3[] after = stones();	// where they were
 		Assert.True(before.Length == after.Length && before.Zip(after, Vector3.Distance).All(d => d < 0.05f), string.Join(" ", before) + " / " + string.Join(" ", after));
 		Assert.Equal(2, Game.firstPlayer.stoneUsed + Game.secondPlayer.stoneUsed);
 		Assert.True(PlayUntil(() => PlayerToThrow, 30));
