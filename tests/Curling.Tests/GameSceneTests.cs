@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -153,20 +154,49 @@ public class GameSceneTests
 		Assert.Equal(1, Game.secondPlayer.stoneUsed);
 	}
 
-	// job 5
+	// the end's points from the stones at rest (team, distance to the tee): the team of the stone nearest the tee, in the house, scores
+	// one for each of its stones nearer than the other team's nearest
+	static int[] EndScore((PlayerName team, float distance)[] stones)
+	{
+		var inHouse = stones.Where(s => s.distance < Scene.houseRadius + Scene.stoneRadius).OrderBy(s => s.distance).ToArray();
+		int points = inHouse.TakeWhile(s => s.team == inHouse[0].team).Count();
+		return inHouse.Length == 0 ? new[] { 0, 0 } : inHouse[0].team == PlayerName.First ? new[] { points, 0 } : new[] { 0, points };
+	}
+
+	// jobs 5, 2, 10: the first end scored from the stones at rest, in the score table; the match played on to its end is recorded and listed
+	// in the statistics with its per-end scores
 	[Fact]
-	public void AllStonesThrown_TheEndIsScored()
+	public void AllStonesThrown_TheEndIsScored_TheFinishedMatchIsListed()
 	{
 		StartMatch();
-		Assert.True(PlayUntil(() => Game.endPlayed == 1, 900));
-		int first = Game.firstPlayer.score[0], second = Game.secondPlayer.score[0];
-		Assert.True(first == 0 || second == 0);
-		Assert.Equal(first, Game.firstPlayer.win);
-		Assert.Equal(second, Game.secondPlayer.win);
+		Assert.True(PlayUntil(() => Game.firstPlayer.stoneUsed + Game.secondPlayer.stoneUsed == 2 * Global.stoneCount, 900));
+		(PlayerName, float)[] atRest = null;
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			if (Game.endPlayed == 1)
+				return true;
+			atRest = Scene.stones.Where(s => !s.GetComponent<StoneScript>().isOut && s.transform.position.z <= Scene.backLine)
+				.Select(s => (s.GetComponent<StoneScript>().playerName, Vector3.Distance(s.transform.position, Scene.houseCenter))).ToArray();
+			return false;
+		}, 60));
+		int[] score = EndScore(atRest);
+		Assert.True(score[0] + score[1] > 0, "no stone in the house");
+		Assert.Equal(score, new[] { Game.firstPlayer.score[0], Game.secondPlayer.score[0] });
+		Assert.Equal(score, new[] { Game.firstPlayer.win, Game.secondPlayer.win });
 		Assert.True(PlayUntil(() => Game.gameInterface.statisticPanel.scorePanel.activeInHierarchy, 10));
 		Host.Execute("wait 1");	// the score table slides in
 		string screen = Host.Execute("show");
-		Assert.Contains(" " + first + "  [First1]", screen);
-		Assert.Contains(" " + second + "  [Second1]", screen);
+		Assert.Contains(" " + score[0] + "  [First1]", screen);
+		Assert.Contains(" " + score[1] + "  [Second1]", screen);
+
+		Assert.True(PlayUntil(() => Game.gameState == GameState.EndPlay, 900));
+		int[] first = Game.firstPlayer.score.Take(Global.endCount).ToArray(), second = Game.secondPlayer.score.Take(Global.endCount).ToArray();
+		Assert.True(PlayUntil(() => WindowManager.activeWindows.Count > 0, 30));	// after the winner message, the multiplayer promo
+		Assert.Equal(string.Empty, Host.Execute("tap " + Localization.GetText(LocalizibleStrings.StringEtalon.CancelButton)));
+		Assert.Equal(string.Empty, Host.Execute("tap Statistics"));
+		screen = Host.Execute("show");
+		Assert.True(MenuTests.Shows(screen, DateTime.Now.ToString("dd.MM.yyyy")), screen);
+		for (int end = 0; end < Global.endCount; end++)
+			Assert.True(screen.Contains(" " + first[end] + "  [First" + (end + 1) + "]") && screen.Contains(" " + second[end] + "  [Second" + (end + 1) + "]"), screen);
 	}
 }

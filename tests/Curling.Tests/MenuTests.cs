@@ -93,7 +93,7 @@ public class MenuTests
 		Assert.Equal(asks - 1, Global.needShowRateDialogCount);
 	}
 
-	// job 9
+	// jobs 9, 12
 	[Fact]
 	public void Settings_OpensAndBackReturns()
 	{
@@ -105,6 +105,11 @@ public class MenuTests
 		Assert.False(Shows(screen, "More Games"));
 		Assert.Equal(string.Empty, Host.Execute("tap Hard"));
 		Assert.Equal(DifficultyLevel.Hard, Global.difficultyLevel);
+		Assert.Equal(string.Empty, Host.Execute("tap 10"));	// a trial's ends are capped: the full game is offered instead
+		screen = Host.Execute("show");
+		Assert.True(Shows(screen, Localization.GetText(LocalizibleStrings.StringEtalon.BuyFullGameButton)), screen);
+		Assert.Equal(4, Global.endCount);
+		Assert.Equal(string.Empty, Host.Execute("tap " + Localization.GetText(LocalizibleStrings.StringEtalon.CancelButton)));
 		Assert.Equal(string.Empty, Host.Execute("tap BackButton"));
 		AssertMainMenu(Host.Execute("show"));
 	}
