@@ -56,7 +56,7 @@ public static class Host
 		EngineHost.RegisterScene(Global.MainMenuScene, BuildMenuScene);
 		GameSceneBuilder.Register();
 		// left by the demo: the menu scene with the help menu open
-		EngineHost.RegisterScene(Global.HelpScene, () => { InterfaceScript.isNeedLoadHelpMenu = true; BuildMenuScene(); });
+		EngineHost.RegisterScene(Global.HelpScene, BuildMenuScene);
 		MenuPrefabs.Register();
 		reported = EngineHost.Exceptions.Count;
 		// the boot objects, kept across loads; their Start (Localization's too) runs before the menu is built

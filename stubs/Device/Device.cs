@@ -35,7 +35,7 @@ namespace Device
 		static readonly Dictionary<string, JavaClass> classes = new Dictionary<string, JavaClass>();
 
 		// Registers every Java class with the engine; clears the device's run-time state (open dialogs, session, pushes, log),
-		// not its settings (Settings, Billing.OwnedProducts, Facebook.SignedInUser)
+		// not its settings (Settings, Facebook.SignedInUser)
 		public static void Register()
 		{
 			classes.Clear();

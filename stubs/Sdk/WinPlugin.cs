@@ -24,7 +24,6 @@ namespace WinPlugin {
 		public enum DialogResult { firstButton, secondButton }
 
 		static readonly Dictionary<string, string> preferences = new Dictionary<string, string>();
-		static bool displayRequestActive;
 
 		public static string plugin_getStringPreferenceParameter(string key, string defaultValue) { string v; return preferences.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void plugin_setStringPreferenceParameter(string key, string value) { preferences[key] = value; }
@@ -39,14 +38,13 @@ namespace WinPlugin {
 		public static string GetCurrentRegion() { return RegionInfo.CurrentRegion.TwoLetterISORegionName; }
 		// the game's servers are reached through the host, which is always there
 		public static bool isNetworkAvaliable() { return true; }
-		public static void PreventScreenLock(bool prevent) { displayRequestActive = prevent; }
+		public static void PreventScreenLock(bool prevent) { }
 		public static void rateIt() { Application.OpenURL("ms-windows-store:REVIEW?PFN=" + GetCurrentAppName()); }
 	}
 
 	public static class NotificationManager {
-		static readonly Dictionary<string, DateTime> scheduledToasts = new Dictionary<string, DateTime>();
-		public static void CreateNewLocalToast(string contextMessage, string image, DateTime showTime, string toastName) { scheduledToasts[toastName] = showTime; Debug.Log("[WinPlugin toast] " + toastName + " at " + showTime + ": " + contextMessage); }
-		public static void CanselLocalToast(string id) { scheduledToasts.Remove(id); }
+		public static void CreateNewLocalToast(string contextMessage, string image, DateTime showTime, string toastName) { Debug.Log("[WinPlugin toast] " + toastName + " at " + showTime + ": " + contextMessage); }
+		public static void CanselLocalToast(string id) { }
 	}
 
 	public class PurchaseManager {
@@ -63,9 +61,8 @@ namespace WinPlugin {
 		public static bool IsFull { get { return false; } }
 		public static bool isProductActive(string productId) { return false; }
 
-		readonly bool isUsingValidation;
 		// the listing cannot be loaded without the store: initialisation fails
-		public PurchaseManager(bool isUsingValidation) { this.isUsingValidation = isUsingValidation; if (returnProductInfoToWinPurchaseComponent != null) returnProductInfoToWinPurchaseComponent(null, null); }
+		public PurchaseManager(bool isUsingValidation) { if (returnProductInfoToWinPurchaseComponent != null) returnProductInfoToWinPurchaseComponent(null, null); }
 		public void PurchaseProduct(string productId, bool isConsumable, bool isNeedValidate, string additionalVerifyData) { if (PurchaseCompleted != null) PurchaseCompleted(false, productId); }
 		public void PurchaseApp(bool isUsingValidation, string additionalVerifyData) { if (PurchaseCompleted != null) PurchaseCompleted(false, BaseFunctions.GetCurrentAppName()); }
 		public void ReportUnfulfilledConsumables() { Debug.Log("[WinPlugin store] no unfulfilled consumables: nothing was bought"); }

@@ -9,8 +9,7 @@ namespace Server
 	// A Facebook account; with a token it has authorised the app, without one it is a friend who can only be invited
 	public class GraphUser
 	{
-		public string Id, Name, Token, Gender;
-		public byte[] Photo;
+		public string Id, Name, Token;
 		public readonly HashSet<string> Friends = new HashSet<string>();
 	}
 
@@ -41,7 +40,7 @@ namespace Server
 			GraphUser node = path.Length < 2 ? null : path[1] == "me" ? me : graphUsers.FirstOrDefault(u => u.Id == path[1]);
 			string edge = path.Length == 3 ? path[2] : path.Length == 2 ? string.Empty : null;
 			if (node != null && edge == "picture")
-				return node.Photo ?? (object)new Fail(404, "no picture");
+				return new Fail(404, "no picture");
 			if (me == null)
 				return GraphError(190, "OAuthException", "Invalid OAuth access token.");
 			if (node == null || edge == null || (edge != string.Empty && node != me))
@@ -71,12 +70,8 @@ namespace Server
 					d[f] = u.Id;
 				else if (f == "name" && u.Name != null)
 					d[f] = u.Name;
-				else if (f == "gender" && u.Gender != null)
-					d[f] = u.Gender;
 				else if (f == "installed" && !string.IsNullOrEmpty(u.Token))
 					d[f] = true;
-				else if (f == "picture" && u.Photo != null)
-					d[f] = new { data = new { url = "https://graph.facebook.com/v2.2/" + u.Id + "/picture", is_silhouette = false } };
 			}
 			return d;
 		}
