@@ -49,6 +49,10 @@ public static class GamePrefabs
 			chat.AddComponent<ChatControl>().bt_chat = MenuPrefabs.Plane("ChatButton", 0.6f, 0.6f, chat.transform).AddComponent<ButtonDelegate>();
 			return chat;
 		});
+		// the art of the bubble of a received phrase (ChatControl.Awake places it by their sizes): the bubble, 0.65 of them, holds
+		// the 128-px avatar, so they are 200 px high; the phrase then stands under the screen's top edge
+		foreach (string part in new[] { "chat_msg_left", "chat_msg_right", "chat_msg_tile" })
+			EngineHost.RegisterTexture("Textures/chat/" + part, 64, 200);
 		Add("chatmesageButton", () =>
 		{
 			GameObject message = MenuPrefabs.Node("chatmesageButton", null, Vector3.zero);

@@ -128,6 +128,7 @@ namespace UnityEngine {
 				foreach (Transform t in g.transform.SelfAndChildren()) { t.gameObject.isAsset = true; Engine.objects.Remove(t.gameObject); }
 				EngineHost.prefabCache[key] = g; return g;
 			}
+			if (EngineHost.textureSizes.TryGetValue(key, out int[] size) && type.IsAssignableFrom(typeof(Texture2D))) return new Texture2D(size[0], size[1]) { name = name };
 			string file = FindFile(key);
 			if (file != null && (type.IsAssignableFrom(typeof(TextAsset)))) return new TextAsset { name = name, data = File.ReadAllBytes(file) };
 			if (type == typeof(Texture2D) || type == typeof(Texture)) { Texture2D t = new Texture2D(64, 64) { name = name }; if (file != null) t.LoadImage(File.ReadAllBytes(file)); return t; }

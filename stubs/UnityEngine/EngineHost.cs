@@ -26,6 +26,7 @@ namespace UnityEngine {
 		internal static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
 		internal static readonly Dictionary<string, GameObject> prefabCache = new Dictionary<string, GameObject>();
 		internal static readonly Dictionary<string, Func<string, object[], object>> javaClasses = new Dictionary<string, Func<string, object[], object>>();
+		internal static readonly Dictionary<string, int[]> textureSizes = new Dictionary<string, int[]>();
 
 		public static void RegisterScene(string name, Action build) { Engine.scenes[name] = build; if (!Engine.sceneOrder.Contains(name)) Engine.sceneOrder.Add(name); }
 		// immediate: unloads the objects not kept by DontDestroyOnLoad, builds the scene, then Awake/OnEnable of what it made
@@ -33,6 +34,8 @@ namespace UnityEngine {
 		// objects made inside build() outside any scene with the Awake of their scripts deferred until the end of build (as a scene file's objects): for the host's boot objects
 		public static void Build(Action build) => Engine.Deferred(build);
 		public static void RegisterPrefab(string path, Func<GameObject> build) { path = path.Replace('\\', '/').Trim('/'); prefabs[path] = build; prefabCache.Remove(path); }
+		// the size of the blank texture that Resources.Load gives for that path (else 64x64): what the code reads of missing art
+		public static void RegisterTexture(string path, int width, int height) => textureSizes[path.Replace('\\', '/').Trim('/')] = new[] { width, height };
 		public static void RegisterJavaClass(string className, Func<string, object[], object> call) => javaClasses[className] = call;
 		public static void UnitySendMessage(string objectName, string method, string text) { lock (Engine.messages) Engine.messages.Enqueue(new[] { objectName, method, text ?? "" }); }
 		public static void Step() => Engine.Frame();
@@ -46,7 +49,7 @@ namespace UnityEngine {
 		public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
 		public static void Reset() {
 			Engine.Reset(); Input.Reset(); Physics.Reset(); Resources.Reset(); PlayerPrefs.Forget(); Debug.callbacks.Clear();
-			prefabs.Clear(); prefabCache.Clear(); javaClasses.Clear();
+			prefabs.Clear(); prefabCache.Clear(); javaClasses.Clear(); textureSizes.Clear();
 			QuitRequested = false; OpenedUrls.Clear(); Exceptions.Clear(); PlayedSounds.Clear();
 		}
 		public static void Seed(int seed) => Random.Seed(seed);

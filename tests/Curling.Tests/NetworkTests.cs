@@ -315,8 +315,7 @@ public class NetworkTests : IDisposable
 			// Bob sends one: Ann's phone shows it
 			Assert.Equal(string.Empty, bob.Execute("tap ChatButton"));
 			Assert.Equal(string.Empty, bob.Execute("tap Good luck!"));
-			Assert.True(Both(bob, s => ChatControl.ins.textMsg != null, 5), "Bob's phrase did not reach Ann");
-			Assert.Equal("Good luck!", ChatControl.ins.textMsg.GetComponent<TextMesh>().text);
+			Assert.True(Both(bob, s => MenuTests.Shows(Host.Execute("show"), "Good luck!"), 5), "Bob's phrase is not on Ann's screen");
 
 			// Ann throws, Bob watches with the replay control; then Bob throws the same way, and Ann watches
 			Vector3[] drag = AnnThrows(bob);
