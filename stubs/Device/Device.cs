@@ -186,7 +186,7 @@ namespace Device
 	// The phone's network, routed as WWW routes it (EngineHost.Route): a host mapped by EngineHost.HostMap, or this machine
 	static class Http
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		internal static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		public static string Get(string url)
 		{

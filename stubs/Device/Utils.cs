@@ -2,6 +2,8 @@
 // bundle, network, wake lock, native dialogs, the rate dialog) and pushcomponent.PushComponentClass (GCM token, incoming pushes).
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
+using System.Threading;
 using UnityEngine;
 
 namespace Device
@@ -40,32 +42,77 @@ namespace Device
 		}
 	}
 
-	// GCM: the token of this install, pushes kept until the game sets its receiver
+	// GCM: the token of this install, and its connection: every second, while the player runs, it takes the pushes to the user
+	// of the Facebook account signed in on the phone from the game server stand-in (on this machine, maybe in another player's
+	// process); they are kept until the game sets its receiver
 	public static class Push
 	{
+		const string Service = "http://127.0.0.1/gcm/receive?socialId=";	// routed to the game server's port, as the game's server_url
 		static int registrations;
 		static readonly List<string> pending = new List<string>();
+		static string service;
+		static Thread connection;
 		internal static PushClass cls;
 		internal static bool receiverSet;
 		public static string Token { get; private set; }
 
 		internal static void Register() { Token = Settings.Bundle + ":gcm:" + (++registrations); Log.Write("push token " + Token); }
-		internal static void Reset() { Token = null; receiverSet = false; pending.Clear(); }
+		internal static void Reset()
+		{
+			lock (pending)
+			{
+				Token = null;
+				receiverSet = false;
+				pending.Clear();
+				service = EngineHost.Route(Service, out string _);
+			}
+			if (connection == null)
+				(connection = new Thread(Connect) { IsBackground = true, Name = "GCM" }).Start();
+		}
+
+		static void Connect()
+		{
+			for (bool failed = false;; Thread.Sleep(1000))
+			{
+				FacebookUser user = Facebook.SignedInUser;
+				string url = service;
+				if (user == null || url == null || !Settings.NetworkAvailable)
+					continue;
+				try
+				{
+					foreach (string message in JsonSerializer.Deserialize<string[]>(Http.client.GetStringAsync(url + Uri.EscapeDataString(user.Id)).GetAwaiter().GetResult()))
+						Receive(message);
+					failed = false;
+				}
+				catch (Exception e)
+				{
+					if (!failed)
+						Log.Write("push: no connection to the server (" + e.Message + "), retrying");
+					failed = true;
+				}
+			}
+		}
 
 		// A push message (the game's XML) arrives on the device
-		public static void Receive(string message)
+		static void Receive(string message)
 		{
-			pending.Add(message);
-			Deliver();
+			lock (pending)
+			{
+				pending.Add(message);
+				Deliver();
+			}
 		}
 
 		internal static void Deliver()
 		{
-			if (!receiverSet || cls == null)
-				return;
-			foreach (string p in pending)
-				cls.Send(p);
-			pending.Clear();
+			lock (pending)
+			{
+				if (!receiverSet || cls == null)
+					return;
+				foreach (string p in pending)
+					cls.Send(p);
+				pending.Clear();
+			}
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stands for the Dortador game server (http://203.0.113.10/, the server_url of DortadorServerComponent): time, subscriptions,
-// users, friends, statuses, statistics, network game sessions and saves, push and message services; and, on the same
+// users, friends, statuses, statistics, network game sessions and saves, push (with GCM's delivery) and message services; and, on the same
 // listener, for Facebook's Graph API (FacebookGraph.cs). One HttpListener on 127.0.0.1, the state in memory, reset by Start.
 using System;
 using System.Collections.Generic;
@@ -67,7 +67,7 @@ namespace Server
 		}
 
 		// Pushes (GCM payloads: the AndroidPushReceiver XML sent as "type") waiting for the user; taken, they leave the message box too
-		public static List<string> TakePushes(string userId)
+		static List<string> TakePushes(string userId)
 		{
 			lock (sync)
 			{
@@ -103,6 +103,8 @@ namespace Server
 			["/users/add_save_service.php"] = r => r.Files.TryGetValue("save", out byte[] b) && r["sessionId"] != string.Empty ? (object)(saves[r["sessionId"]] = b).Length.ToString() : new Fail(400, "no save"),
 			["/users/get_save_service.php"] = r => saves.TryGetValue(r["session"], out byte[] b) ? b : new Fail(404, "no save for session " + r["session"]),
 			["/push/push_service.php"] = SendPush,
+			// GCM's connection of a phone (Device.Push): the pushes to the user of the Facebook account signed in on it, as a JSON array
+			["/gcm/receive"] = r => Json(ServerUserId(r["socialId"]) is string uid ? TakePushes(uid) : new List<string>()),
 			["/services/send_message_service.php"] = r => { Box(r["uid"]).Add(new Msg { Id = ++nextMsg, Type = r["type"], Sender = r["senderGuid"], Text = r["message"] }); return nextMsg.ToString(); },
 			["/services/get_message_service.php"] = r => Json(new { message = Box(r["uid"]).Select(m => new { id = m.Id.ToString(), type = m.Type, senderGuid = m.Sender, message = m.Text }) }),
 			["/services/delete_message_service.php"] = r => { HashSet<string> ids = new HashSet<string>(r["mid"].Split(',').Select(s => s.Trim())); foreach (List<Msg> box in inbox.Values) box.RemoveAll(m => ids.Contains(m.Id.ToString())); return "OK"; },
@@ -181,7 +183,7 @@ namespace Server
 		}
 
 		// push to uid (fields message: iOS json, messageAndroid, title: sender's name, type: the AndroidPushReceiver XML):
-		// kept for the device (TakePushes) and as an invitation in the message box (type 1, FBFakePush), whichever takes it first
+		// kept for the device (GCM: /gcm/receive) and as an invitation in the message box (type 1, FBFakePush), whichever takes it first
 		static object SendPush(Req r)
 		{
 			if (UserById(r["uid"]) == null)

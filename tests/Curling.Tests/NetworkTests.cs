@@ -418,13 +418,14 @@ public class NetworkTests : IDisposable
 		}
 	}
 
-	// job 20: Ann's friends list shows Bob online (Play), then offline (Invite: a push through the game server, which reaches his
-	// phone as an invitation in the main menu); friends without the game get a Facebook app request
+	// job 20: Ann's friends list shows Bob online (Play), then offline (Invite: a push through the game server, which GCM brings to
+	// his phone waiting in its main menu: an invitation there); friends without the game get a Facebook app request
 	[Fact]
 	public void FriendsList_ShowsOnlineStatus_OfflineFriendGetsAPushInvitation_OthersAFacebookRequest()
 	{
 		string bobId = BobPlayedBefore();
 		Post("users/update_status.php", "uid=" + bobId, "status=1");	// Bob is online
+		using Phone bob = Bob();	// Bob's phone, in its main menu
 		Boot(Data());
 		LogIn(Host.Execute);
 		Host.Execute("tap Play with friends");
@@ -440,10 +441,10 @@ public class NetworkTests : IDisposable
 		Assert.True(MenuTests.Shows(Until(s => MenuTests.Shows(s, invite), 10), invite));
 		Assert.Same(ScrollList.offlineStatusMaterial, item.onlineLight.renderer.sharedMaterial);
 		Assert.Equal(string.Empty, Host.Execute("tap InviteButton"));
-		Host.Execute("wait 1");
-		List<string> pushes = Server.GameServer.TakePushes(bobId);
-		AndroidPushReceiver.AndroidPushType push = (AndroidPushReceiver.AndroidPushType)new XmlSerializer(typeof(AndroidPushReceiver.AndroidPushType)).Deserialize(new StringReader(pushes.Single()));
-		Assert.Equal(new[] { "GameInvite", ExtendedUser.mainUser.idInServer, "Ann" }, new[] { push.pushType, push.playerId, push.playerName });
+		// Bob's phone gets the push (its GCM connection asks every second, in real time): Ann's invitation slides in (the banner
+		// of the menu scene's InvitePanel)
+		System.Threading.Thread.Sleep(2000);
+		Assert.True(Both(bob, s => MenuTests.Shows(s, "Ann") && MenuTests.Shows(s, Localization.GetText(LocalizibleStrings.StringEtalon.InvitePopUpLabel)), 10), "no invitation on Bob's phone");
 
 		// the friends without the game: Facebook's request dialog, sent
 		Assert.Equal(string.Empty, Host.Execute("tap " + Localization.GetText(LocalizibleStrings.StringEtalon.SecondRubricName)));
@@ -452,17 +453,10 @@ public class NetworkTests : IDisposable
 		Assert.Equal(new[] { "friends: " + Localization.GetText(LocalizibleStrings.StringEtalon.FacebookWallMessage2) }, Device.Facebook.Requests);
 		Assert.Empty(EngineHost.Exceptions);
 
-		// Bob's phone, in its main menu, gets the push: Ann's invitation slides in (the banner of the menu scene's InvitePanel)
-		Boot(Data(), "2:Bob");
-		Device.Push.Receive(pushes[0]);
-		string screen = Until(s => MenuTests.Shows(s, "Ann"), 3);
-		Assert.True(MenuTests.Shows(screen, "Ann") && MenuTests.Shows(screen, Localization.GetText(LocalizibleStrings.StringEtalon.InvitePopUpLabel)), screen);
-		// its button: Bob logs in (his own trial week) and, in the master lobby, his friends list opens with Ann
-		Assert.Equal(string.Empty, Host.Execute("tap InvitePanelButton"));
-		Until(s => Says(s, LocalizibleStrings.StringEtalon.CongratulationsMessageWeek), 5);
-		Host.Execute("tap Ok");
-		screen = Until(s => s.Contains("  Ann  [PlayerName"), 5);
-		Assert.Contains("  Ann  [PlayerName", screen);
-		Assert.Empty(EngineHost.Exceptions);
+		// the banner's button: Bob logs in (his own trial week) and, in the master lobby, his friends list opens with Ann
+		Assert.Equal(string.Empty, bob.Execute("tap InvitePanelButton"));
+		Assert.True(Both(bob, s => Says(s, LocalizibleStrings.StringEtalon.CongratulationsMessageWeek), 10), "Bob did not log in");
+		bob.Execute("tap Ok");
+		Assert.True(Both(bob, s => s.Contains("  Ann  [PlayerName"), 10), "Ann is not in Bob's friends list");
 	}
 }
