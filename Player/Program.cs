@@ -2,7 +2,8 @@
 // --data DIR (CURLING_DATA, persistent data), --port N (CURLING_PORT, this machine's port for the game server and the
 // outside hosts), --resources DIR (CURLING_RESOURCES), --log (the game's Debug.Log to stderr), --photon-port N
 // (CURLING_PHOTON_PORT, the Photon cloud stand-in), --fb-user ID:NAME[,ID:NAME...] (CURLING_FB_USER: the first is signed in
-// to Facebook on this phone; all are registered, friends of each other, on the game server if this process started it).
+// to Facebook on this phone; all are registered, friends of each other, on the game server if this process started it; each
+// has the game from its first sign-in to it on a phone, before that it is a friend to invite).
 // The game server and the Photon cloud start here unless their port is taken (another player's: that one is used).
 // Commands on stdin.
 using System;

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 
 namespace Device
 {
@@ -108,7 +109,8 @@ namespace Device
 			}
 		}
 
-		// Facebook's request dialog: the user sends the request or cancels
+		// Facebook's request dialog: the user sends the request or cancels; sent to no one in particular, it goes to the friends
+		// that its friend selector lists, those without the app
 		void RequestDialog(string message, string to)
 		{
 			if (Facebook.Session == null)
@@ -116,12 +118,28 @@ namespace Device
 				Send("requestDialogCanceled");
 				return;
 			}
-			Dialogs.Show("Facebook request" + (to != null ? " to " + to : string.Empty), message, new[] { "Send", "Cancel" }, n =>
+			to = to ?? string.Join(", ", InvitableFriends());
+			Dialogs.Show("Facebook request to " + (to != string.Empty ? to : "nobody"), message, new[] { "Send", "Cancel" }, n =>
 			{
-				if (n == 0)
-					Facebook.Requests.Add((to ?? "friends") + ": " + message);
-				Send(n == 0 ? "requestSended" : "requestDialogCanceled");
+				if (n == 0 && to != string.Empty)
+					Facebook.Requests.Add(to + ": " + message);
+				Send(n == 0 && to != string.Empty ? "requestSended" : "requestDialogCanceled");
 			});
+		}
+
+		// the names of the session's friends without the app (Graph's me/invitable_friends)
+		static string[] InvitableFriends()
+		{
+			try
+			{
+				using (JsonDocument friends = JsonDocument.Parse(Http.Get("https://graph.facebook.com/v2.2/me/invitable_friends?fields=name&access_token=" + Uri.EscapeDataString(Facebook.Session.Token))))
+					return friends.RootElement.GetProperty("data").EnumerateArray().Select(f => f.GetProperty("name").GetString()).ToArray();
+			}
+			catch (Exception e)
+			{
+				Log.Write("facebook graph me/invitable_friends: " + e.Message);
+				return new string[0];
+			}
 		}
 	}
 }

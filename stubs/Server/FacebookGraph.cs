@@ -6,7 +6,8 @@ using System.Linq;
 
 namespace Server
 {
-	// A Facebook account; with a token it has authorised the app, without one it is a friend who can only be invited
+	// A Facebook account; with a token (its first sign-in to the game on a phone) it has authorised the app, without one it is a
+	// friend who can only be invited
 	public class GraphUser
 	{
 		public string Id, Name, Token, Gender;
@@ -17,8 +18,10 @@ namespace Server
 	public static partial class GameServer
 	{
 		static readonly List<GraphUser> graphUsers = new List<GraphUser>();
+		static readonly Dictionary<string, GraphUser> signIns = new Dictionary<string, GraphUser>();
 
-		// Registers (or updates) an account; friendship goes both ways
+		// Registers (or updates) an account; friendship goes both ways. token: the one the app gets when the account signs in on
+		// a phone (GraphUser.Token from its first request); none: the account never does
 		public static GraphUser AddFacebookUser(string id, string name, string token, params string[] friendsIds)
 		{
 			lock (sync)
@@ -27,7 +30,8 @@ namespace Server
 				if (u == null)
 					graphUsers.Add(u = new GraphUser { Id = id });
 				u.Name = name;
-				u.Token = token;
+				if (token != null)
+					signIns[token] = u;
 				foreach (string f in friendsIds ?? new string[0])
 					u.Friends.Add(f);
 				return u;
@@ -37,7 +41,9 @@ namespace Server
 		static object Graph(Req r)
 		{
 			string[] path = r.Path.Trim('/').Split('/');
-			GraphUser me = graphUsers.FirstOrDefault(u => !string.IsNullOrEmpty(u.Token) && u.Token == r["access_token"]);
+			GraphUser me = signIns.TryGetValue(r["access_token"], out GraphUser m) ? m : null;
+			if (me != null)
+				me.Token = r["access_token"];	// signed in to the game: it has the app
 			GraphUser node = path.Length < 2 ? null : path[1] == "me" ? me : graphUsers.FirstOrDefault(u => u.Id == path[1]);
 			string edge = path.Length == 3 ? path[2] : path.Length == 2 ? string.Empty : null;
 			if (node != null && edge == "picture")

@@ -49,7 +49,7 @@ namespace Server
 			lock (sync)
 			{
 				clockShift = TimeSpan.Zero; nextId = nextMsg = 0;
-				users.Clear(); subs.Clear(); sessions.Clear(); saves.Clear(); inbox.Clear(); graphUsers.Clear();
+				users.Clear(); subs.Clear(); sessions.Clear(); saves.Clear(); inbox.Clear(); graphUsers.Clear(); signIns.Clear();
 			}
 			HttpListener l = new HttpListener();
 			l.Prefixes.Add("http://127.0.0.1:" + port + "/");

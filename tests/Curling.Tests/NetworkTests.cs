@@ -28,7 +28,7 @@ public class NetworkTests : IDisposable
 		Server.PhotonCloud.Start(photonPort);
 		Server.GameServer.AddFacebookUser("1", "Ann", "token-1", "2", "3");
 		Server.GameServer.AddFacebookUser("2", "Bob", "token-2", "1");
-		Server.GameServer.AddFacebookUser("3", "Carol", null);
+		Server.GameServer.AddFacebookUser("3", "Carol", "token-3");	// who never signs in to the game
 	}
 
 	public void Dispose()
@@ -133,9 +133,10 @@ public class NetworkTests : IDisposable
 				.Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
 	}
 
-	// Bob logged in to the game once, on his phone, and left it: a user of the game server, offline
+	// Bob logged in to the game once, on his phone, and left it: a Facebook user of the app, a user of the game server, offline
 	string BobPlayedBefore()
 	{
+		Post("v2.2/me", "access_token=token-2");
 		Post("users/get_user_game_data.php?gid=3", "socialId=2", "userName=Bob", "photoLink=");
 		return Server.GameServer.ServerUserId("2");
 	}
@@ -446,11 +447,11 @@ public class NetworkTests : IDisposable
 		System.Threading.Thread.Sleep(2000);
 		Assert.True(Both(bob, s => MenuTests.Shows(s, "Ann") && MenuTests.Shows(s, Localization.GetText(LocalizibleStrings.StringEtalon.InvitePopUpLabel)), 10), "no invitation on Bob's phone");
 
-		// the friends without the game: Facebook's request dialog, sent
+		// the friends without the game: Facebook's request dialog lists Carol; sent to her
 		Assert.Equal(string.Empty, Host.Execute("tap " + Localization.GetText(LocalizibleStrings.StringEtalon.SecondRubricName)));
-		Assert.Contains("dialog: Facebook request", Host.Execute("show"));
+		Assert.Contains("dialog: Facebook request to Carol", Host.Execute("show"));
 		Host.Execute("answer 0");
-		Assert.Equal(new[] { "friends: " + Localization.GetText(LocalizibleStrings.StringEtalon.FacebookWallMessage2) }, Device.Facebook.Requests);
+		Assert.Equal(new[] { "Carol: " + Localization.GetText(LocalizibleStrings.StringEtalon.FacebookWallMessage2) }, Device.Facebook.Requests);
 		Assert.Empty(EngineHost.Exceptions);
 
 		// the banner's button: Bob logs in (his own trial week) and, in the master lobby, his friends list opens with Ann
