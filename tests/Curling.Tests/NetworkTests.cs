@@ -28,7 +28,7 @@ public class NetworkTests : IDisposable
 		Server.PhotonCloud.Start(photonPort);
 		Server.GameServer.AddFacebookUser("1", "Ann", "token-1", "2", "3");
 		Server.GameServer.AddFacebookUser("2", "Bob", "token-2", "1");
-		Server.GameServer.AddFacebookUser("3", "Carol", null);
+		Server.GameServer.AddFacebookUser("3", "Carol", "token-3");	// who never signs in to the game
 	}
 
 	public void Dispose()
@@ -133,9 +133,10 @@ public class NetworkTests : IDisposable
 				.Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
 	}
 
-	// Bob logged in to the game once, on his phone, and left it: a user of the game server, offline
+	// Bob logged in to the game once, on his phone, and left it: a Facebook user of the app, a user of the game server, offline
 	string BobPlayedBefore()
 	{
+		Post("v2.2/me", "access_token=token-2");
 		Post("users/get_user_game_data.php?gid=3", "socialId=2", "userName=Bob", "photoLink=");
 		return Server.GameServer.ServerUserId("2");
 	}
@@ -315,8 +316,7 @@ public class NetworkTests : IDisposable
 			// Bob sends one: Ann's phone shows it
 			Assert.Equal(string.Empty, bob.Execute("tap ChatButton"));
 			Assert.Equal(string.Empty, bob.Execute("tap Good luck!"));
-			Assert.True(Both(bob, s => ChatControl.ins.textMsg != null, 5), "Bob's phrase did not reach Ann");
-			Assert.Equal("Good luck!", ChatControl.ins.textMsg.GetComponent<TextMesh>().text);
+			Assert.True(Both(bob, s => MenuTests.Shows(Host.Execute("show"), "Good luck!"), 5), "Bob's phrase is not on Ann's screen");
 
 			// Ann throws, Bob watches with the replay control; then Bob throws the same way, and Ann watches
 			Vector3[] drag = AnnThrows(bob);
@@ -419,13 +419,14 @@ public class NetworkTests : IDisposable
 		}
 	}
 
-	// job 20: Ann's friends list shows Bob online (Play), then offline (Invite: a push through the game server, which reaches his
-	// phone as an invitation in the main menu); friends without the game get a Facebook app request
+	// job 20: Ann's friends list shows Bob online (Play), then offline (Invite: a push through the game server, which GCM brings to
+	// his phone waiting in its main menu: an invitation there); friends without the game get a Facebook app request
 	[Fact]
 	public void FriendsList_ShowsOnlineStatus_OfflineFriendGetsAPushInvitation_OthersAFacebookRequest()
 	{
 		string bobId = BobPlayedBefore();
 		Post("users/update_status.php", "uid=" + bobId, "status=1");	// Bob is online
+		using Phone bob = Bob();	// Bob's phone, in its main menu
 		Boot(Data());
 		LogIn(Host.Execute);
 		Host.Execute("tap Play with friends");
@@ -441,29 +442,22 @@ public class NetworkTests : IDisposable
 		Assert.True(MenuTests.Shows(Until(s => MenuTests.Shows(s, invite), 10), invite));
 		Assert.Same(ScrollList.offlineStatusMaterial, item.onlineLight.renderer.sharedMaterial);
 		Assert.Equal(string.Empty, Host.Execute("tap InviteButton"));
-		Host.Execute("wait 1");
-		List<string> pushes = Server.GameServer.TakePushes(bobId);
-		AndroidPushReceiver.AndroidPushType push = (AndroidPushReceiver.AndroidPushType)new XmlSerializer(typeof(AndroidPushReceiver.AndroidPushType)).Deserialize(new StringReader(pushes.Single()));
-		Assert.Equal(new[] { "GameInvite", ExtendedUser.mainUser.idInServer, "Ann" }, new[] { push.pushType, push.playerId, push.playerName });
+		// Bob's phone gets the push (its GCM connection asks every second, in real time): Ann's invitation slides in (the banner
+		// of the menu scene's InvitePanel)
+		System.Threading.Thread.Sleep(2000);
+		Assert.True(Both(bob, s => MenuTests.Shows(s, "Ann") && MenuTests.Shows(s, Localization.GetText(LocalizibleStrings.StringEtalon.InvitePopUpLabel)), 10), "no invitation on Bob's phone");
 
-		// the friends without the game: Facebook's request dialog, sent
+		// the friends without the game: Facebook's request dialog lists Carol; sent to her
 		Assert.Equal(string.Empty, Host.Execute("tap " + Localization.GetText(LocalizibleStrings.StringEtalon.SecondRubricName)));
-		Assert.Contains("dialog: Facebook request", Host.Execute("show"));
+		Assert.Contains("dialog: Facebook request to Carol", Host.Execute("show"));
 		Host.Execute("answer 0");
-		Assert.Equal(new[] { "friends: " + Localization.GetText(LocalizibleStrings.StringEtalon.FacebookWallMessage2) }, Device.Facebook.Requests);
+		Assert.Equal(new[] { "Carol: " + Localization.GetText(LocalizibleStrings.StringEtalon.FacebookWallMessage2) }, Device.Facebook.Requests);
 		Assert.Empty(EngineHost.Exceptions);
 
-		// Bob's phone, in its main menu, gets the push: Ann's invitation slides in (the banner of the menu scene's InvitePanel)
-		Boot(Data(), "2:Bob");
-		Device.Push.Receive(pushes[0]);
-		string screen = Until(s => MenuTests.Shows(s, "Ann"), 3);
-		Assert.True(MenuTests.Shows(screen, "Ann") && MenuTests.Shows(screen, Localization.GetText(LocalizibleStrings.StringEtalon.InvitePopUpLabel)), screen);
-		// its button: Bob logs in (his own trial week) and, in the master lobby, his friends list opens with Ann
-		Assert.Equal(string.Empty, Host.Execute("tap InvitePanelButton"));
-		Until(s => Says(s, LocalizibleStrings.StringEtalon.CongratulationsMessageWeek), 5);
-		Host.Execute("tap Ok");
-		screen = Until(s => s.Contains("  Ann  [PlayerName"), 5);
-		Assert.Contains("  Ann  [PlayerName", screen);
-		Assert.Empty(EngineHost.Exceptions);
+		// the banner's button: Bob logs in (his own trial week) and, in the master lobby, his friends list opens with Ann
+		Assert.Equal(string.Empty, bob.Execute("tap InvitePanelButton"));
+		Assert.True(Both(bob, s => Says(s, LocalizibleStrings.StringEtalon.CongratulationsMessageWeek), 10), "Bob did not log in");
+		bob.Execute("tap Ok");
+		Assert.True(Both(bob, s => s.Contains("  Ann  [PlayerName"), 10), "Ann is not in Bob's friends list");
 	}
 }
