@@ -38,13 +38,13 @@ namespace WinPlugin {
 		public static string GetCurrentRegion() { return RegionInfo.CurrentRegion.TwoLetterISORegionName; }
 		// the game's servers are reached through the host, which is always there
 		public static bool isNetworkAvaliable() { return true; }
-		public static void PreventScreenLock(bool prevent) { }
+		public static void PreventScreenLock(bool prevent) { Debug.Log("[WinPlugin] screen lock " + (prevent ? "held off" : "allowed")); }
 		public static void rateIt() { Application.OpenURL("ms-windows-store:REVIEW?PFN=" + GetCurrentAppName()); }
 	}
 
 	public static class NotificationManager {
 		public static void CreateNewLocalToast(string contextMessage, string image, DateTime showTime, string toastName) { Debug.Log("[WinPlugin toast] " + toastName + " at " + showTime + ": " + contextMessage); }
-		public static void CanselLocalToast(string id) { }
+		public static void CanselLocalToast(string id) { Debug.Log("[WinPlugin toast] " + id + " cancelled"); }
 	}
 
 	public class PurchaseManager {
