@@ -126,20 +126,29 @@ public class GoogleAccountComponent : BaseComponentClass
 
     public static void SendRequest(string user_id, TransactionResultDelegate resultDelegate)
     {
-        requestResultDelegate = resultDelegate;
-        instance.componentClass.CallStatic("plugin_SendRequest",user_id);
+        if (instance != null && instance.isPluginInicialized)
+        {
+            requestResultDelegate = resultDelegate;
+            instance.componentClass.CallStatic("plugin_SendRequest",user_id);
+        }
     }
 
     public static void ClearRequests()
     {
-        instance.componentClass.CallStatic("plugin_ClearRequests");
+        if (instance != null && instance.isPluginInicialized)
+        {
+            instance.componentClass.CallStatic("plugin_ClearRequests");
+        }
     }
 
     public static void GetFriends(TransactionResultDelegate resultDelegate)
     {
-        userFriendsGooglePlusBaseInfo.Clear();
-        getFriendsResultDelegate = resultDelegate;
-        instance.componentClass.CallStatic("plugin_GetFriends");
+        if (instance != null && instance.isPluginInicialized)
+        {
+            userFriendsGooglePlusBaseInfo.Clear();
+            getFriendsResultDelegate = resultDelegate;
+            instance.componentClass.CallStatic("plugin_GetFriends");
+        }
     }
 
     /*сообщение из ява-потока библиотеки */
