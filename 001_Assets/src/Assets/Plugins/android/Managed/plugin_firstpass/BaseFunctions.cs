@@ -88,7 +88,7 @@ public class BaseFunctions :BaseComponentClass
 						return;
 		callDelegate = _callDelegate;
 		if (callDelegate != null) {
-			bool isCalling =instance.componentClass.CallStatic<bool> ("plugin_getCallingCondition", new object[]{});
+			bool isCalling = Application.platform == RuntimePlatform.Android && instance.componentClass.CallStatic<bool> ("plugin_getCallingCondition", new object[]{});
 			if (isCalling) {
 				callDelegate.Invoke(true);
 			}
@@ -153,7 +153,11 @@ public class BaseFunctions :BaseComponentClass
 	public static bool isPreferencesContainsKey (string key)
 	{
 		if (instance.IsPluginInicialized ()) {
-			return instance.componentClass.CallStatic<bool> ("plugin_isKeyExistInPrefs", new object[]{key});
+			if (Application.isEditor || isWeb) {
+				return PlayerPrefs.HasKey (key);
+			} else if (Application.platform == RuntimePlatform.Android) {
+				return instance.componentClass.CallStatic<bool> ("plugin_isKeyExistInPrefs", new object[]{key});
+			}
 		}
 		return false;
 	}
@@ -238,11 +242,13 @@ public class BaseFunctions :BaseComponentClass
 	{
 		if (result == WinPlugin.BaseFunctions.DialogResult.firstButton) {
 			WinApp.ExecuteOnAppThread (delegate {
+				if (buttonListener != null)
 					buttonListener.Invoke (DialogResult.firstButton);
 			}, false);
 		} else if (result == WinPlugin.BaseFunctions.DialogResult.secondButton) {
 			WinApp.ExecuteOnAppThread (delegate {
-				buttonListener.Invoke (DialogResult.secondButton);
+				if (buttonListener != null)
+					buttonListener.Invoke (DialogResult.secondButton);
 			}, false);
 		}
 	}
