@@ -293,7 +293,6 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
                 requestResultDialogDelegate(TransactionResult.TransactionSuccess, friendResultCount);
                 requestResultDialogDelegate = null;
             }
-            requestResultDialogDelegate = null;
         }
         if (postPhotoDelegate != null)
         {
@@ -403,7 +402,7 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
 
             bool setted = FacebookData.SetFriendsData(resultString);
             UnityEngine.Debug.Log("FRIENDS DATA RECIEVED=" + setted);
-            getFriendsDataDelegate(TransactionResult.TransactionSuccess);
+            getFriendsDataDelegate(setted ? TransactionResult.TransactionSuccess : TransactionResult.TransactionFailure);
             UnityEngine.Debug.Log("Friends count:" + FacebookData.userFriendsFacebookBaseInfo.Count);
         }
         catch (Exception e)
@@ -422,7 +421,7 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
 
             bool setted = FacebookData.SetInvitableFriendsData(resultString);
             UnityEngine.Debug.Log("FRIENDS DATA RECIEVED=" + setted);
-            getInvitableFriendsDataDelegate(TransactionResult.TransactionSuccess);
+            getInvitableFriendsDataDelegate(setted ? TransactionResult.TransactionSuccess : TransactionResult.TransactionFailure);
             UnityEngine.Debug.Log("Friends count:" + FacebookData.userFriendsFacebookBaseInfo.Count);
         }
         catch (Exception e)
@@ -903,6 +902,7 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
             if(BaseComponentClass.isEditor)
             {
                 result = true;
+                newDelegate(TransactionResult.TransactionSuccess);
             }
             else
             {
@@ -916,6 +916,15 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
                 }
                 if (UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
                 {
+                }
+
+                if (BaseComponentClass.isWindows)
+                {
+                    getUserDataDelegate = newDelegate;
+                    Dictionary<string, string[]> parametrs = new Dictionary<string, string[]>();
+                    parametrs.Add("fields", new string[] { "id", "picture", "name", "gender", "devices" });
+                    instance.StartCoroutine(CallFBGraphApiMethod(currentUserID, string.Empty, parametrs, UserDataReciever));
+                    result = true;
                 }
             }            
         }
@@ -951,18 +960,20 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
     }
     public static bool GetFriendsDataAsync(TransactionResultDelegate resultDelegate)
     {
-        Action act_get_ingame_friends = () => GetInGameFriendsAsync((inGameFriendsResult) =>
+        Action act_get_ingame_friends = () => { if (!GetInGameFriendsAsync((inGameFriendsResult) =>
         {
             if (inGameFriendsResult == TransactionResult.TransactionSuccess)
             {
-                GetInvitableFriendsAsync((result) =>
+                if (!GetInvitableFriendsAsync((result) =>
                 {
                     resultDelegate(result);
-                });                
+                }))
+                    resultDelegate(TransactionResult.TransactionFailure);
             }
             else
                 resultDelegate(TransactionResult.TransactionFailure);
-        });       
+        }))
+            resultDelegate(TransactionResult.TransactionFailure); };
 
         CheckGrantedPermission(Permission.friends, (isGranted) =>
         {
