@@ -39,6 +39,8 @@ public class BeachFrontComponent : BaseComponentClass
 
     public static bool isAutoLoadEnabled = false;
 
+    private static Coroutine autoLoadCoroutine = null;
+
     public static VideoState video_state = VideoState.NotReady;
 
     public static BFParams currentParameters = new BFParams();
@@ -218,7 +220,7 @@ public class BeachFrontComponent : BaseComponentClass
     {
         if (instance != null && instance.isPluginInicialized && isJsApiInitialized)
         {
-            instanceForCoroutine.StartCoroutine(AutoLoad());         
+            autoLoadCoroutine = instanceForCoroutine.StartCoroutine(AutoLoad());         
         }
     }
 
@@ -227,7 +229,10 @@ public class BeachFrontComponent : BaseComponentClass
         if (instance != null && instance.isPluginInicialized && isJsApiInitialized)
         {
             if(isAutoLoadEnabled)
-                instanceForCoroutine.StopCoroutine(AutoLoad());
+            {
+                instanceForCoroutine.StopCoroutine(autoLoadCoroutine);
+                isAutoLoadEnabled = false;
+            }
         }  
     }
 
