@@ -29,6 +29,8 @@ public class FBAudienceNetwork : BaseComponentClass
 
 	private static Action<bool> interstitional_callBack = null;
 
+	private static IEnumerator autoLoadingRoutine = null;
+
 	public static ANParams currentParameters = new ANParams();
 
 	public override bool InicializePLuginComponent()
@@ -60,7 +62,8 @@ public class FBAudienceNetwork : BaseComponentClass
 	{
 		if (instance != null && instance.isPluginInicialized)
 		{
-			instanceForCoroutine.StartCoroutine(instance.AutoLoadingInterstitialAd(currentParameters.interstitial_pid));
+			autoLoadingRoutine = instance.AutoLoadingInterstitialAd(currentParameters.interstitial_pid);
+			instanceForCoroutine.StartCoroutine(autoLoadingRoutine);
 		}
 	}
 
@@ -68,7 +71,7 @@ public class FBAudienceNetwork : BaseComponentClass
 	{
 		if (instance != null && instance.isPluginInicialized && isAutoLoadEnabled)
 		{
-			instanceForCoroutine.StopCoroutine(instance.AutoLoadingInterstitialAd(currentParameters.interstitial_pid));
+			instanceForCoroutine.StopCoroutine(autoLoadingRoutine);
 			isAutoLoadEnabled = false;
 		}
 	}
