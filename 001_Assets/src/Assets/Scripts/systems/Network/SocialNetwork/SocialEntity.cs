@@ -74,7 +74,10 @@ public class SocialEntity : MonoBehaviour
             StartCoroutine(LoginEnumerator());
         }
         else
+        {
+            loginActs.Remove( loginAct );
             loginAct( net, "FAIL" );
+        }
     }
 
     IEnumerator LoginEnumerator()
@@ -138,6 +141,7 @@ public class SocialEntity : MonoBehaviour
         if ( !IsGranted( SocialPermission .Friends ) )
         {
             Debug .Log ("Get Friends Permissions...");
+            async_process	= 0;
             component .GetPermissions( new SocialPermission[1], (new_permissions) =>
             {
                 permissions = new_permissions;
@@ -152,6 +156,7 @@ public class SocialEntity : MonoBehaviour
             Debug.Log ("Get Friends Data...");
             component .ReadFriends(iteraction_act);
             while( async_process == 0 )			yield return false;
+            if ( async_process < 0 )			yield break;
 
             if ( async_process > 0 )
             {
@@ -173,6 +178,7 @@ public class SocialEntity : MonoBehaviour
     public void OnLoginFinish( string result )
     {
         is_login_progress = false;
+        login_result = result;
         
         for( int i = 0; i < loginActs.Count; ++i )
             loginActs[i]( net, result );
