@@ -139,7 +139,10 @@ public class MoymirComponent : BaseComponentClass, SocialInterface{
 			    if(operation=="on_friend_receive") {
 				  MoymirData.SetFriendsData(result);
 				  
-				   Application.ExternalCall("GetAppFriends");
+				   if (Application.platform == RuntimePlatform.Android)
+				       SafeCallDelegate("DELEGAT_GET_FRIENDS", "SUCCESS");
+				   else
+				       Application.ExternalCall("GetAppFriends");
 			    }
 				
 				//
@@ -363,7 +366,7 @@ public class MoymirComponent : BaseComponentClass, SocialInterface{
 
 					if (Application.platform == RuntimePlatform.Android) {   // connect to MoymirComponent Android plugin
 
-                    isPluginInicialized = pluginSystemMainClass.CallStatic<bool>("plugin_inicializeComponent", "com.dortador.pluginsystem.vkcomponent.VKComponentClass", this.gameObject.name, "VKMessageReceiver", 1);
+                    isPluginInicialized = pluginSystemMainClass.CallStatic<bool>("plugin_inicializeComponent", "com.dortador.pluginsystem.vkcomponent.VKComponentClass", this.gameObject.name, "MoymirMessageReceiver", 1);
 						
 						
 					Debug.Log("VKComponent init: "+isPluginInicialized);
