@@ -351,8 +351,24 @@ public class VKComponent : BaseComponentClass, SocialInterface
                 bool _force_reauth = false;
                 instance.componentClass.CallStatic("plugin_Autentificate", _force_reauth);
                 onAuthDelegate = newDelegate;
+                return false;
+            }
+
+            if (BaseComponentClass.isWeb)
+            {
+                onAuthDelegate = newDelegate;
+                if (is_loaded)
+                    newDelegate(TransactionResult.TransactionSuccess);
+                return false;
+            }
+
+            if (isWindows && IsConnected())
+            {
+                newDelegate(TransactionResult.TransactionSuccess);
+                return true;
             }
         }
+        newDelegate(TransactionResult.TransactionFailure);
         return false;
     }
 
@@ -1089,20 +1105,22 @@ public class VKComponent : BaseComponentClass, SocialInterface
 
     public void ReadUserData(Action<bool> finish_act)
     {
-        GetUserDataAsync((TransactionResult result) =>
+        if (!GetUserDataAsync((TransactionResult result) =>
         {
             finish_act(result == TransactionResult.TransactionSuccess);
         }
-        );
+        ))
+            finish_act(false);
     }
 
     public void ReadFriends(Action<bool> finish_act)
     {
-        GetFriendsDataAsync((TransactionResult result) =>
+        if (!GetFriendsDataAsync((TransactionResult result) =>
         {
             finish_act(result == TransactionResult.TransactionSuccess);
         }
-        );
+        ))
+            finish_act(false);
     }
 
     public void CheckPermissions(Action<SocialPermission[]> finish_act)
