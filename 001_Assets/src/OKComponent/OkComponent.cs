@@ -236,6 +236,11 @@ public class OKComponent : BaseComponentClass, SocialInterface {
 				getFriendsDataDelegate(TransactionResult.TransactionFailure);
 			}
 		} else if (jsonDict["method"] as string == "AppUsers") {
+			if (jsonDict["result"] as string == "SUCCESS") {
+				getAppUsersDelegate(TransactionResult.TransactionSuccess);
+			} else {
+				getAppUsersDelegate(TransactionResult.TransactionFailure);
+			}
 		} else {
 			Debug.Log("UNKNOWN OK JAVA METHOD");
 		}
