@@ -142,11 +142,11 @@ public class MoreGamesComponent : BaseComponentClass
 		if (instance.IsPluginInicialized())
 		{
 		        moreGamesDelegate = newDelegate;
-		        if (moreGamesUrl.Length == 0)
+		        if (instance.componentClass != null && moreGamesUrl.Length == 0)
 		        {
 		            result = instance.componentClass.CallStatic<bool>("plugin_openMoreGamesWindow");
 		        }
-		        else
+		        else if (instance.componentClass != null)
 		        {
 		            result = instance.componentClass.CallStatic<bool>("plugin_openMoreGamesWindow", moreGamesUrl);
 		        }
