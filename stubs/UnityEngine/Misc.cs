@@ -58,6 +58,7 @@ namespace UnityEngine {
 		public static float GetStreamProgressForLevel(int levelIndex) => 1;
 		public static void OpenURL(string url) { EngineHost.Log?.WriteLine("Application.OpenURL: " + url); EngineHost.OpenedUrls.Add(url); }
 		public static void ExternalCall(string functionName, params object[] args) { string s = functionName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a?.ToString())) + ")"; EngineHost.Log?.WriteLine("Application.ExternalCall: " + s); EngineHost.OpenedUrls.Add("javascript:" + s); }
+		public static void ExternalEval(string script) { EngineHost.Log?.WriteLine("Application.ExternalEval: " + script); EngineHost.OpenedUrls.Add("javascript:" + script); }
 		public static void Quit() { EngineHost.QuitRequested = true; Engine.Broadcast("OnApplicationQuit"); }
 		public static void RegisterLogCallback(LogCallback handler) { Debug.callbacks.Clear(); if (handler != null) Debug.callbacks.Add(handler); }
 		public static void CaptureScreenshot(string filename) => EngineHost.Log?.WriteLine("Application.CaptureScreenshot: " + filename);

@@ -83,6 +83,7 @@ public class SuperSonicComponent : BaseComponentClass {
 			document.getElementsByTagName('body')[0].appendChild(fileref);
 			embed.SendMessage('DortaDorPluginSystem', 'SuperSonicReceiver', 'api');
 		";
+		Application.ExternalEval(fileref);
 	}
 	
 	public static void InitializeSuperSonic (string _user_id)
@@ -112,6 +113,7 @@ public class SuperSonicComponent : BaseComponentClass {
 					ss_default_height = embed.style.height;
 					InitSuperSonicSDK(document,'script');
 				";
+				Application.ExternalEval(init_url);
 			}
 			else{
 				WebLog("SUPERSONIC JS NOT INITIALIZED");
@@ -135,6 +137,7 @@ public class SuperSonicComponent : BaseComponentClass {
 			container.setAttribute('style', 'position: relative');
 			embed.SendMessage('DortaDorPluginSystem', 'SuperSonicReceiver', 'div');
 		";
+		Application.ExternalEval(command);
 	}
 	
 	 public void SuperSonicReceiver (string messageFromJs){
@@ -195,6 +198,7 @@ public class SuperSonicComponent : BaseComponentClass {
 				ss_default_height = embed.style.height;
 				SSA_CORE.BrandConnect.engage();
 			";
+			Application.ExternalEval(command);
 		}
 		else{
 			WebLog("video not ready!");
