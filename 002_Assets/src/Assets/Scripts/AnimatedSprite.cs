@@ -102,21 +102,23 @@ public class AnimatedSprite : MonoBehaviour
 			if(!isNeedUseOriginalMeshSize){
 				Vector3[] vector3Array = new Vector3[4];
 
+				Vector3 meshCenter = filter.mesh.bounds.center;
+
 				for(int i = 0; i < filter.mesh.vertices.Length; i++){
 
-					if(filter.mesh.vertices[i].x < 0 && filter.mesh.vertices[i].y < 0){
+					if(filter.mesh.vertices[i].x < meshCenter.x && filter.mesh.vertices[i].y < meshCenter.y){
 						
 						vector3Array[i] = new Vector3( -(spriteSize.x * spriteAnchor.x), 	-(spriteSize.y * spriteAnchor.y), 	0);
 						
-					}else if(filter.mesh.vertices[i].x > 0 && filter.mesh.vertices[i].y > 0){
+					}else if(filter.mesh.vertices[i].x > meshCenter.x && filter.mesh.vertices[i].y > meshCenter.y){
 						
 						vector3Array[i] = new Vector3(  spriteSize.x - (spriteSize.x*spriteAnchor.x), spriteSize.y - (spriteSize.y*spriteAnchor.y),	0);
 						
-					}else if(filter.mesh.vertices[i].x > 0 && filter.mesh.vertices[i].y < 0){
+					}else if(filter.mesh.vertices[i].x > meshCenter.x && filter.mesh.vertices[i].y < meshCenter.y){
 						
 						vector3Array[i] = new Vector3(  spriteSize.x  - (spriteSize.x * spriteAnchor.x), -(spriteSize.y  * spriteAnchor.y),	0);
 						
-					}else if(filter.mesh.vertices[i].x < 0 && filter.mesh.vertices[i].y > 0){
+					}else if(filter.mesh.vertices[i].x < meshCenter.x && filter.mesh.vertices[i].y > meshCenter.y){
 						
 						vector3Array[i] = new Vector3( -(spriteSize.x * spriteAnchor.x), 	spriteSize.y - (spriteSize.y * spriteAnchor.y),	0);
 						
@@ -145,9 +147,14 @@ public class AnimatedSprite : MonoBehaviour
 		
 		spriteObject.transform.localPosition = spritePosition;
 
-		createdSprites.Add (spriteObject.AddComponent<AnimatedSprite> ());
+		spriteObject.SetActive (false);
+		AnimatedSprite createdSprite = spriteObject.AddComponent<AnimatedSprite> ();
+		createdSprite.isPrefab = false;
+		createdSprites.Add (createdSprite);
 		
 		spriteID = createdSprites.Count - 1;
+		createdSprite.spriteID = spriteID;
+		spriteObject.SetActive (true);
 		
 		return spriteID;
 	}
@@ -231,8 +238,19 @@ public class AnimatedSprite : MonoBehaviour
 			
 			createdSprites[spriteID].spriteBehaviours[createdSprites[spriteID].spriteBehaviours.Count-1].atachedTransform = createdSprites[spriteID].transform;
 			createdSprites[spriteID].spriteBehaviours[createdSprites[spriteID].spriteBehaviours.Count-1].linkToSprite = createdSprites[spriteID];
-			createdSprites[spriteID].spriteBehaviours[createdSprites[spriteID].spriteBehaviours.Count-1].behaviourID = createdSprites[spriteID].spriteBehaviours.Count - 1;
+			createdSprites[spriteID].spriteBehaviours[createdSprites[spriteID].spriteBehaviours.Count-1].behaviourID = nextBehaviourID(createdSprites[spriteID].spriteBehaviours);
 		}
+	}
+
+	protected internal static int nextBehaviourID(List<BasicBehaviour> behaviours)
+	{
+		int id = 0;
+		for (int i = 0; i < behaviours.Count - 1; i++) {
+			if (behaviours[i].behaviourID >= id) {
+				id = behaviours[i].behaviourID + 1;
+			}
+		}
+		return id;
 	}
 
 	public static void deleteBehaviour(int spriteID, int removedBehaviourID)

@@ -40,7 +40,7 @@ public class BasicBehaviour : MonoBehaviour {
 		
 			linkToSprite = atachedTransform.gameObject.GetComponent<AnimatedSprite> ();
 			linkToSprite.spriteBehaviours.Add (this);
-			behaviourID = linkToSprite.spriteBehaviours.Count - 1;
+			behaviourID = AnimatedSprite.nextBehaviourID (linkToSprite.spriteBehaviours);
 			if (!isBehaviourInicialized) {
 				usePrefabDataForInicializeBehaviour (); 
 				isBehaviourInicialized = true;
