@@ -97,8 +97,12 @@ public class GFunc : MonoBehaviour {
 				if(!isLastSpace) {
 					lastSpace = i-1;
 				}
-				resultText = resultText.Remove(lastSpace, 1);
-				resultText = resultText.Insert(lastSpace, "\n");
+				if (resultText[lastSpace] == ' ') {
+					resultText = resultText.Remove(lastSpace, 1);
+					resultText = resultText.Insert(lastSpace, "\n");
+				} else {
+					resultText = resultText.Insert(lastSpace+1, "\n");
+				}
 				rowCountInLastUseWrapWord++;
 				isLastSpace = false;
 				widthOfText = 0;
