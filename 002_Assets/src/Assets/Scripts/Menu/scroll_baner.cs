@@ -39,8 +39,9 @@ public class scroll_baner : MonoBehaviour
 			bool small = (i % 2) == 0;
 			int n = (int)(i / 2);
 			tr_strips[i] = new GameObject( "strip " + n + (small ? "a" : "b") ).transform;
-			tr_strips[i].position = new Vector3( 0, ln / cnt_strip * n, 0 );
-			tr_strips[i].eulerAngles = new Vector3( small ? 0 : 180, 0, 0 );
+			tr_strips[i].SetParent( transform, false );
+			tr_strips[i].localPosition = new Vector3( 0, ln / cnt_strip * n, 0 );
+			tr_strips[i].localEulerAngles = new Vector3( small ? 0 : 180, 0, 0 );
 			make_mesh( tr_strips[i].gameObject );
 		}
 	}
