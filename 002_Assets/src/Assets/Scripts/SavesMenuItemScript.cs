@@ -208,7 +208,7 @@ public class SavesMenuItemScript : BaseMenuItemScript
 			}
 		
 		// remove status for this removing item
-		itemsStatuses.Remove(itemsStatuses[0]);
+		itemsStatuses.RemoveAt(itemIndex);
 		}
 	
 	public void OnGameStatePosted(CurlingServerFunctions.TransactionResult result)
