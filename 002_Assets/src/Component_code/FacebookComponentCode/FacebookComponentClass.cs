@@ -764,7 +764,6 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
 				requestResultDialogDelegate(TransactionResult.TransactionSuccess, _count);
 				requestResultDialogDelegate = null;
 			}
-			requestResultDialogDelegate = null;
 		}
 		if(postPhotoDelegate != null)
 		{
@@ -1056,15 +1055,19 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
                 
         Action act_get_ingame_friends = new Action(() =>
         {
-            GetInGameFriendsAsync((inGameFriendsResult) =>
+            bool inGameStarted = GetInGameFriendsAsync((inGameFriendsResult) =>
             {
                 if (inGameFriendsResult == TransactionResult.TransactionSuccess)
                 {
 
-                    GetInvitableFriendsAsync((result) =>
+                    bool invitableStarted = GetInvitableFriendsAsync((result) =>
                     {
                         resultDelegate.Invoke(result);
                     });
+                    if (!invitableStarted)
+                    {
+                        resultDelegate.Invoke(TransactionResult.TransactionFailure);
+                    }
                 }
                 else
                 {
@@ -1072,6 +1075,10 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
                 }
 
             });
+            if (!inGameStarted)
+            {
+                resultDelegate.Invoke(TransactionResult.TransactionFailure);
+            }
         });
 
         CheckGrantedPermission("user_friends", (isGranted) => {
