@@ -14,10 +14,10 @@ public class GameSceneTests
 		&& !Game.mainCameraScript.Moving() && !Game.gameInterface.HaveInfo() && !Game.gameInterface.IsShowInfo() && WindowManager.activeWindows.Count == 0;
 
 	// Normal difficulty (no help hand; the computer plays the second team), Game, "Play now" in the trial dialog, the game type, Start
-	internal static void StartMatch(string gameType = "1 player")
+	internal static void StartMatch(string gameType = "1 player", int seed = 4)
 	{
 		MenuTests.Start();
-		EngineHost.Seed(4);
+		EngineHost.Seed(seed);
 		foreach (string command in new[] { "tap Settings", "tap Normal", "tap BackButton", "tap Game", "tap Play now", "tap " + gameType, "tap Start" })
 			Assert.Equal(string.Empty, Host.Execute(command));
 		Assert.Equal(gameType == "Tournament" ? GameState.ShowTournament : GameState.Playing, Game.gameState);

@@ -23,12 +23,12 @@ public class SinglePlayerTests
 		Assert.Equal(PlayerType.Human, Game.secondPlayer.type);
 	}
 
-	// job 7: 8 teams in the first round; the easy first match (seed 4: the player wins 8:0); the table again after it, the winner moved on;
+	// job 7: 8 teams in the first round; the easy first match (seed 5: the player wins 5:0); the table again after it, the winner moved on;
 	// kept in tournament.bin, resumed at the table
 	[Fact]
 	public void Tournament_EightTeams_TheTableBetweenGames_SavedInTournamentBin()
 	{
-		StartMatch("Tournament");
+		StartMatch("Tournament", 5);
 		TournamentManager tournament = TournamentManager.instance;
 		TournamentPair[] firstRound = tournament.pairs.Where(p => p.level == 3).ToArray();
 		Assert.Equal(8, firstRound.Select(p => p.country).Distinct().Count());

@@ -597,7 +597,7 @@ public class SceneManagerScript : MonoBehaviour {
 			return;
 		}
 		
-		int currHeadSlot = 0;
+		int currHeadSlot = 1;
 		
 		while (currHeadSlot < 4)
 		{			
