@@ -481,7 +481,7 @@ public class Global : MonoBehaviour
             Global.showDemonstrationShoot = GlobalReadBoolean(binaryReader, fileStream);
             Global.showFirstDemonstrationShoot = GlobalReadBoolean(binaryReader, fileStream);
             Global.isGameRated = GlobalReadBoolean(binaryReader, fileStream);
-            Global.needShowRateDialogCount = binaryReader.ReadInt32();
+            if (fileStream.Position < fileStream.Length) Global.needShowRateDialogCount = binaryReader.ReadInt32();
             binaryReader.Close();
 			fileStream.Close(); 
         }

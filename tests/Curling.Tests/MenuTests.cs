@@ -13,14 +13,14 @@ public class MenuTests
 {
 	static readonly string[] mainMenu = { "Game", "Multiplayer", "Statistics", "Settings", "Help", "More Games" };
 
-	internal static string Start(string language = "en")
+	internal static string Start(string language = "en", string data = null)
 	{
 		// a new process: no window left open and no menu built by an earlier test
 		WindowManager.activeWindows.Clear();
 		WindowManager.windowsDelegats.Clear();
 		InterfaceBuilder.currentMenuState = InterfaceBuilder.MenuState.None;
 		typeof(Global).GetField("getLocation", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);	// the save folder is found anew
-		string data = Path.Combine(Path.GetTempPath(), "curling-test-" + Guid.NewGuid().ToString("N"));
+		data = data ?? Path.Combine(Path.GetTempPath(), "curling-test-" + Guid.NewGuid().ToString("N"));
 		string boot = Host.Boot(new HostSettings { Language = language, DataPath = data, ResourcesPath = Resources() });
 		Assert.True(boot == string.Empty, boot);
 		return Host.Execute("show");
@@ -112,6 +112,12 @@ public class MenuTests
 		Assert.Equal(string.Empty, Host.Execute("tap " + Localization.GetText(LocalizibleStrings.StringEtalon.CancelButton)));
 		Assert.Equal(string.Empty, Host.Execute("tap BackButton"));
 		AssertMainMenu(Host.Execute("show"));
+		// setting.bin of an older version, without the rate dialog's count at its end, is read at the next start
+		string data = Application.persistentDataPath;
+		using (FileStream settings = File.Open(Path.Combine(data, Global.settingFile), FileMode.Open))
+			settings.SetLength(settings.Length - sizeof(int));
+		AssertMainMenu(Start("en", data));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	// job 10: a finished match, kept in score.bin, is listed with its date and per-end scores
