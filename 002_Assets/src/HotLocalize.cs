@@ -29,9 +29,21 @@ public class HotLocalize : MonoBehaviour
     
     public string universalText = string.Empty;
 
+    private bool isKeyApplied;
+
     public void Awake()
     {
         if (!isInicialized) inicialize();
+    }
+
+    // текст или ключ, заданный после AddComponent: Awake прошёл без него
+    private void Start()
+    {
+        if (!isKeyApplied && (isNeedUseNewFormat || universalText.Length > 0))
+        {
+            isInicialized = false;
+            inicialize();
+        }
     }
 
     public void inicialize()
@@ -39,6 +51,7 @@ public class HotLocalize : MonoBehaviour
         if (!isInicialized)
         {
             isInicialized = true;
+            isKeyApplied = isNeedUseNewFormat || universalText.Length > 0;
 
             Language currentLanguage = Localization.currentLanguage;
             
