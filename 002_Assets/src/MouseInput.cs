@@ -62,12 +62,13 @@ public class MouseInput : MonoBehaviour {
 		{
 			clickInfo[i].isMouseButtonUp = false;
 
-			if(i>0)
+			if(clickInfo.Count>1)
 			{
 				if(clickInfo[i].isFree)
 				{
 					clickInfo.RemoveAt(i);
 					countClicks--;
+					i--;
 				}
 			}
 		}
@@ -113,12 +114,13 @@ public class MouseInput : MonoBehaviour {
 			{
 				if(Input.GetTouch(i).phase == TouchPhase.Began)
 				{
-					if(i>0)
+					if(i>=clickInfo.Count)
 					{
 						clickInfo.Add(new ClickInfo());
 					}
 					
 					clickInfo[i].fingerId 				= Input.GetTouch(i).fingerId;
+					clickInfo[i].isFree					= false;
 					clickInfo[i].isMouseButtonDown 		= true;
 					clickInfo[i].isMouseButtonUp 		= false;
 					clickInfo[i].startMousePositionX 	= Input.GetTouch(i).position.x;
