@@ -84,6 +84,7 @@ public class GoogleAccountComponent : BaseComponentClass {
 
 	public static void GetFriends(TransactionResultDelegate resultDelegate) {
 		getFriendsResultDelegate = resultDelegate;
+		userFriendsGooglePlusBaseInfo.Clear();
 		instance.componentClass.CallStatic("plugin_GetFriends");
 	}
 
