@@ -653,9 +653,19 @@ public class InterfaceBuilder : MonoBehaviour {
                 }
                 else
                 {               
-                    currentString = addedString.Substring(lastStartTestString, lastSpaceIndex - lastStartTestString) ;
-                    lastStartTestString = lastSpaceIndex + 1;
-                    i = lastSpaceIndex;
+                    if (lastSpaceIndex < lastStartTestString)
+                    {
+                        int cutIndex = Mathf.Max(i, lastStartTestString + 1);
+                        currentString = addedString.Substring(lastStartTestString, cutIndex - lastStartTestString);
+                        lastStartTestString = cutIndex;
+                        i = cutIndex - 1;
+                    }
+                    else
+                    {
+                        currentString = addedString.Substring(lastStartTestString, lastSpaceIndex - lastStartTestString) ;
+                        lastStartTestString = lastSpaceIndex + 1;
+                        i = lastSpaceIndex;
+                    }
 
                 }
                 currentTextLine = TextCamera.createTextObject(currentString, Vector2.zero, textSize, Color.white, TextAnchor.UpperLeft, TextAlignment.Left);
