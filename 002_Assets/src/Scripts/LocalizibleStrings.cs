@@ -135,7 +135,7 @@ public class LocalizibleStrings : MonoBehaviour
 		germanStrings.Add ("Warten auf zweiten Spieler");
 		spanishStrings.Add ("Esperando al segundo jugador");
 		chineseStrings.Add ("等待第二名玩家");
-		japanStrings.Add ("対戦相手の通信が切断されました");
+		japanStrings.Add ("2人目のプレイヤーを待っています");
 		koreanStrings.Add ("상대방 검색중");
 		portugalStrings.Add ("Esperando o segundo jogador");
 
@@ -258,7 +258,7 @@ public class LocalizibleStrings : MonoBehaviour
 		chineseStrings.Add ("失败");
 		japanStrings.Add ("回負けました");
 		koreanStrings.Add ("실패 건수");
-		portugalStrings.Add ("Empates:");
+		portugalStrings.Add ("Derrotas:");
 		
 		englishStrings.Add ("Statistics:");
 		russianStrings.Add ("Статистика:");
