@@ -1305,7 +1305,7 @@ public class MasterNetwork : MonoBehaviour
         if (hostName == (PhotonNetwork.player.name))
         {
             invitedPlayerName = clientName;
-            photonView.RPC("sendInvitation", PhotonTargets.Others, PhotonNetwork.playerName, invitedPlayerName);
+            photonView.RPC("sendInvitation", PhotonTargets.Others, PhotonNetwork.playerName, invitedPlayerName, ExtendedUser.mainUser.userName, ExtendedUser.mainUser.photoLink, (int)Global.firstCountry, Global.endCount, Global.stoneCount);
         }
     }
 
