@@ -394,6 +394,8 @@ public class NetworkTests : IDisposable
 			Assert.Equal(gameId, saved.uniqueGameId);
 			Assert.Equal(new[] { "BothPlayerSaveGame", saved.stampIndex.ToString() }, Session(gameId));
 			Assert.Equal(1, saved.firstPlayerData.countUsedStones);
+			// a game that the server no longer holds, listed before it, is dropped when Ann comes back to the network game
+			StonesSaveData.savedNetworkGames.savedGames.Insert(0, new StonesSaveData.NetworkGameData { uniqueGameId = gameId + 1 });
 
 			// Bob comes back online; Ann's item of the game invites him, he continues it
 			Assert.Equal(string.Empty, bob.Execute("tap Multiplayer"));

@@ -253,14 +253,14 @@ public class ScrollList : MonoBehaviour {
             for (int i = 0; i < StonesSaveData.savedNetworkGames.savedGames.Count; i++) gamesForRequest[i] = StonesSaveData.savedNetworkGames.savedGames[i].uniqueGameId;
             yield return NetworkLayer.instance.StartCoroutine(CurlingServerFunctions.GetSessionsListInfo(gamesForRequest, null));
             if (CurlingServerFunctions.isLastTransactionToServerSuccessful){
-                for (int i = 0; i < CurlingServerFunctions.sessionsListFromServer.Length; i++){
+                for (int i = CurlingServerFunctions.sessionsListFromServer.Length - 1; i >= 0; i--){
                     if (CurlingServerFunctions.sessionsListFromServer[i].hasOnServer){
                         if (CurlingServerFunctions.sessionsListFromServer[i].state == 3 || CurlingServerFunctions.sessionsListFromServer[i].state == 4){
                             StonesSaveData.deleteSavedNetworkGame(CurlingServerFunctions.sessionsListFromServer[i].sessionId);
                         }else if (CurlingServerFunctions.sessionsListFromServer[i].state == 7){
                             StonesSaveData.deleteSavedNetworkGame(CurlingServerFunctions.sessionsListFromServer[i].sessionId);
                         } else if (CurlingServerFunctions.sessionsListFromServer[i].state == 5){
-                            if (StonesSaveData.savedNetworkGames.savedGames.Count < i || StonesSaveData.savedNetworkGames.savedGames[i].stampIndex != CurlingServerFunctions.sessionsListFromServer[i].stamp){
+                            if (StonesSaveData.savedNetworkGames.savedGames.Count > i && StonesSaveData.savedNetworkGames.savedGames[i].stampIndex != CurlingServerFunctions.sessionsListFromServer[i].stamp){
                                 Debug.Log("Find unupdated saved game.");
                                 yield return NetworkLayer.instance.StartCoroutine(CurlingServerFunctions.GetSaveInfo(StonesSaveData.savedNetworkGames.savedGames[i].uniqueGameId, delegate (CurlingServerFunctions.TransactionResult result) {
                                     if (result == CurlingServerFunctions.TransactionResult.TransactionSuccess){
