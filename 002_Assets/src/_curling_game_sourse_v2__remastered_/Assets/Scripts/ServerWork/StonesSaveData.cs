@@ -180,6 +180,7 @@ public class StonesSaveData : MonoBehaviour
 		if (CurlingServerFunctions.isLastTransactionToServerSuccessful) {
 				if (CurlingServerFunctions.sessionFromServer.state == 3 || CurlingServerFunctions.sessionFromServer.state == 4 || CurlingServerFunctions.sessionFromServer.state == 6) {
 					// other user abort game 
+					ChooseTeamInterfaceScript.showChooseInterface ();
 				} else {
 					if (CurlingServerFunctions.sessionFromServer.stamp > savedNetworkGames.savedGames [i].stampIndex) {
 						WaitBox.showWaitBox (Localization.GetText (LocalizibleStrings.StringEtalon.UpdatingGameInfo), true);
