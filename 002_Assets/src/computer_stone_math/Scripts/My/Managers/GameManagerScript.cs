@@ -956,7 +956,11 @@ public class GameManagerScript : MonoBehaviour {
 				gameInterface.playerPanel.ShowStones(Global.stoneCount - secondPlayer.stoneUsed, false);
 
 				if (Global.stoneCount == firstPlayer.stoneUsed && Global.stoneCount == secondPlayer.stoneUsed)
+				{
 					onLastStone();
+					NetworkLayer.currentNetworkGameStatus = NetworkLayer.NetworkGameStatus.Normal;
+					return;
+				}
 
 				NetworkLayer.currentNetworkGameStatus = NetworkLayer.NetworkGameStatus.Normal;
 			}
