@@ -1,5 +1,5 @@
 // The scene "GameScene" as its scene file held it: the objects the scripts find by name or tag, with the components and wired
-// fields the code reads (HOST.md, reference/inspector-fields.txt). The scripts build the rest at run time.
+// fields the code reads. The scripts build the rest at run time.
 using System.Reflection;
 using UnityEngine;
 

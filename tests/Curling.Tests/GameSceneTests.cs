@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The match against the computer in the game scene, played through the host by typed commands: the choose-team screen,
-// a throw by drag aimed with the second camera, the computer's throw, the score of an end (jobs 2-5)
+// a throw by drag aimed with the second camera, the computer's throw, the score of an end
 public class GameSceneTests
 {
 	internal static GameManagerScript Game => GameManagerScript.instance;
@@ -57,7 +57,6 @@ public class GameSceneTests
 		return done();
 	}
 
-	// job 2
 	[Fact]
 	public void Game_OpensTheChooseTeamScreen_AndStartBeginsTheMatch()
 	{
@@ -75,7 +74,7 @@ public class GameSceneTests
 		Assert.True(MenuTests.Shows(Host.Execute("show"), "End 1"));
 	}
 
-	// job 3: aimed with the second camera (a tap on it shows the house enlarged, its flag is dragged to the tee, Close), thrown by drag
+	// aimed with the second camera (a tap on it shows the house enlarged, its flag is dragged to the tee, Close), thrown by drag
 	[Fact]
 	public void ThrowByDrag_TheStoneSlidesToTheHouseAndStops()
 	{
@@ -95,7 +94,7 @@ public class GameSceneTests
 		Assert.InRange(stone.transform.position.z, Scene.hogLine, Scene.backLine);
 	}
 
-	// job 3: the finger beside the stone, ahead and to the right, sets a clockwise spin; the drag up the sheet throws it to the tee:
+	// the finger beside the stone, ahead and to the right, sets a clockwise spin; the drag up the sheet throws it to the tee:
 	// it curls to the right and comes to rest in the house
 	[Fact]
 	public void ThrowWithSpin_CurlsToItsSide_AndRestsInTheHouse()
@@ -112,7 +111,7 @@ public class GameSceneTests
 		Assert.True(rest.x > Scene.houseCenter.x + 0.3f && Vector3.Distance(rest, Scene.houseCenter) < Scene.houseRadius, rest.ToString());
 	}
 
-	// job 3: a throw too weak to reach the hog line stops short of it and is removed with its message
+	// a throw too weak to reach the hog line stops short of it and is removed with its message
 	[Fact]
 	public void WeakThrow_StopsShortOfTheHogLine_AndIsRemoved()
 	{
@@ -136,7 +135,6 @@ public class GameSceneTests
 		Assert.True(screen.Replace(" / ", "").Contains(Localization.GetInstance().GetText("Game_Msg_StoneIsOut")), screen);	// its lines joined
 	}
 
-	// job 4
 	[Fact]
 	public void ComputersTurn_ItThrowsPastTheHogLine()
 	{
@@ -163,7 +161,7 @@ public class GameSceneTests
 		return inHouse.Length == 0 ? new[] { 0, 0 } : inHouse[0].team == PlayerName.First ? new[] { points, 0 } : new[] { 0, points };
 	}
 
-	// jobs 5, 2, 10: the first end scored from the stones at rest, in the score table; the match played on to its end is recorded and listed
+	// the first end scored from the stones at rest, in the score table; the match played on to its end is recorded and listed
 	// in the statistics with its per-end scores
 	[Fact]
 	public void AllStonesThrown_TheEndIsScored_TheFinishedMatchIsListed()

@@ -36,7 +36,6 @@ public class MenuTests
 			Assert.True(Shows(screen, button), button + " missing in\n" + screen);
 	}
 
-	// job 1
 	[Fact]
 	public void Start_ShowsTheSixMainMenuButtons()
 	{
@@ -46,7 +45,6 @@ public class MenuTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// job 13
 	[Fact]
 	public void RussianDevice_ShowsTheMenuInRussian()
 	{
@@ -55,7 +53,6 @@ public class MenuTests
 			Assert.True(Shows(screen, button), button + " missing in\n" + screen);
 	}
 
-	// job 15
 	[Fact]
 	public void Escape_AsksExitQuestion_AndYesQuits()
 	{
@@ -67,7 +64,6 @@ public class MenuTests
 		Assert.True(EngineHost.QuitRequested);
 	}
 
-	// job 15
 	[Fact]
 	public void MoreGames_OpensThePage()
 	{
@@ -76,7 +72,7 @@ public class MenuTests
 		Assert.Equal(new[] { "http://store.dortador.com/baners/moregames/androidportrait.html" }, Device.MoreGames.Opened);
 	}
 
-	// job 22: the device answers by UnitySendMessage on DortaDorPluginSystem; BaseFunctions hands it to the game's delegate
+	// the device answers by UnitySendMessage on DortaDorPluginSystem; BaseFunctions hands it to the game's delegate
 	[Fact]
 	public void DialogAnswer_ReachesItsReceiver()
 	{
@@ -93,7 +89,6 @@ public class MenuTests
 		Assert.Equal(asks - 1, Global.needShowRateDialogCount);
 	}
 
-	// jobs 9, 12
 	[Fact]
 	public void Settings_OpensAndBackReturns()
 	{
@@ -120,7 +115,7 @@ public class MenuTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// job 10: a finished match, kept in score.bin, is listed with its date and per-end scores
+	// a finished match, kept in score.bin, is listed with its date and per-end scores
 	[Fact]
 	public void Statistics_ListsTheFinishedMatches_AndItsBackButtonReturns()
 	{
@@ -138,7 +133,6 @@ public class MenuTests
 		AssertMainMenu(Host.Execute("show"));
 	}
 
-	// job 11
 	[Fact]
 	public void Help_OpensAndItsBackButtonReturns()
 	{
@@ -151,7 +145,7 @@ public class MenuTests
 		AssertMainMenu(Host.Execute("show"));
 	}
 
-	// job 11: leaving the demonstration by its menu button loads "HelpScene", the menu scene with the help open
+	// leaving the demonstration by its menu button loads "HelpScene", the menu scene with the help open
 	[Fact]
 	public void LeavingTheDemo_ReturnsToTheHelpMenu()
 	{
@@ -167,7 +161,7 @@ public class MenuTests
 		Assert.True(Shows(screen, "Show example"), screen);
 	}
 
-	// job 12: the first Game click offers the full game; the store answers unpaid, the game stays a trial
+	// the first Game click offers the full game; the store answers unpaid, the game stays a trial
 	[Fact]
 	public void FirstGameClick_OffersTheFullGame_BuyingLeavesATrial()
 	{
@@ -183,7 +177,6 @@ public class MenuTests
 		Assert.False(Global.isFullGame);
 	}
 
-	// job 14
 	[Fact]
 	public void Music_PlaysAtTheSetVolume_AndAClickSounds()
 	{
@@ -195,7 +188,7 @@ public class MenuTests
 		Assert.Contains("click", EngineHost.PlayedSounds);
 	}
 
-	// job 21: the components plugin_config enables, each joined to its Java class on the device
+	// the components plugin_config enables, each joined to its Java class on the device
 	[Fact]
 	public void PluginSystem_StartsTheEnabledComponents()
 	{

@@ -231,7 +231,7 @@ public class NetworkTests : IDisposable
 		execute("up");
 	}
 
-	// job 16: Multiplayer, the Facebook login: the game server's user id; the first check of the subscription adds a trial week,
+	// Multiplayer, the Facebook login: the game server's user id; the first check of the subscription adds a trial week,
 	// still valid on its sixth day; past it, the trial-time-is-up message: buying goes to the store, which answers unpaid
 	[Fact]
 	public void Multiplayer_FacebookLogin_TrialWeekAdded_ValidUntilItsEnd_ThenExpired_AndBuyingStaysUnpaid()
@@ -284,7 +284,6 @@ public class NetworkTests : IDisposable
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// job 17
 	[Fact]
 	public void FriendInvited_Accepts_BothStartTheGame_AndAThrowReachesTheOther()
 	{
@@ -300,7 +299,7 @@ public class NetworkTests : IDisposable
 		}
 	}
 
-	// job 18: the chat's preset phrases go to the other phone; the one who watches the other's throw gets the replay control
+	// the chat's preset phrases go to the other phone; the one who watches the other's throw gets the replay control
 	[Fact]
 	public void Chat_PhraseReachesTheOther_AndTheWatcherSpeedsUpTheReplay()
 	{
@@ -376,7 +375,7 @@ public class NetworkTests : IDisposable
 			return ((StonesSaveData.SavedNetworkGames)new XmlSerializer(typeof(StonesSaveData.SavedNetworkGames)).Deserialize(file)).savedGames;
 	}
 
-	// job 19: a network game broken off after a throw is saved by both (savedGames.xml, the server's session), listed
+	// a network game broken off after a throw is saved by both (savedGames.xml, the server's session), listed
 	// in Ann's saved games, resumed by her invitation from its item (the stone back on the ice, Bob's turn), broken off again
 	// and deleted
 	[Fact]
@@ -421,7 +420,7 @@ public class NetworkTests : IDisposable
 		}
 	}
 
-	// job 20: Ann's friends list shows Bob online (Play), then offline (Invite: a push through the game server, which GCM brings to
+	// Ann's friends list shows Bob online (Play), then offline (Invite: a push through the game server, which GCM brings to
 	// his phone waiting in its main menu: an invitation there); friends without the game get a Facebook app request
 	[Fact]
 	public void FriendsList_ShowsOnlineStatus_OfflineFriendGetsAPushInvitation_OthersAFacebookRequest()

@@ -7,12 +7,12 @@ using Xunit;
 using static GameSceneTests;
 
 // The offline game's other ways to play, through the host as the program starts: two players on one device, the tournament,
-// continuing the last game, the help's demonstration (jobs 6, 7, 8, 11)
+// continuing the last game, the help's demonstration
 public class SinglePlayerTests
 {
 	static string Text(LocalizibleStrings.StringEtalon etalon) => Localization.GetText(etalon);
 
-	// job 6: "2 players" on the choose-team screen; both teams are thrown by the finger
+	// "2 players" on the choose-team screen; both teams are thrown by the finger
 	[Fact]
 	public void TwoPlayers_BothTeamsThrowByHand()
 	{
@@ -23,7 +23,7 @@ public class SinglePlayerTests
 		Assert.Equal(PlayerType.Human, Game.secondPlayer.type);
 	}
 
-	// job 7: 8 teams in the first round; the easy first match (seed 5: the player wins 5:0); the table again after it, the winner moved on;
+	// 8 teams in the first round; the easy first match (seed 5: the player wins 5:0); the table again after it, the winner moved on;
 	// kept in tournament.bin, resumed at the table
 	[Fact]
 	public void Tournament_EightTeams_TheTableBetweenGames_SavedInTournamentBin()
@@ -54,7 +54,7 @@ public class SinglePlayerTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// job 8: the app pausing and the menu button save game.bin; Game asks to resume: yes puts the stones back, no starts anew
+	// the app pausing and the menu button save game.bin; Game asks to resume: yes puts the stones back, no starts anew
 	[Fact]
 	public void LeftGame_IsSaved_YesResumesIt_NoStartsAnew()
 	{
@@ -85,7 +85,7 @@ public class SinglePlayerTests
 		Assert.True(MenuTests.Shows(Host.Execute("show"), "Start"));
 	}
 
-	// job 11: "Show example" throws for the player with the help panel's texts, then the help menu is back by itself
+	// "Show example" throws for the player with the help panel's texts, then the help menu is back by itself
 	[Fact]
 	public void ShowExample_ADemonstrationThrowWithTheHelpTexts_ThenTheHelpMenu()
 	{
