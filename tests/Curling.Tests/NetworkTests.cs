@@ -247,6 +247,9 @@ public class NetworkTests : IDisposable
 		Assert.Equal(Server.GameServer.ServerUserId("1"), ExtendedUser.mainUser.idInServer);
 		Assert.Equal(UserSubscription.SubscriptionState.AddedTrial, UserSubscription.subscriptionState);
 		Assert.InRange((UserSubscription.subscriptionExpirationDate - Server.GameServer.Now).TotalDays, 6.99, 7);
+		SocialPermission[] permissions = null;
+		FacebookComponent.instance.CheckPermissions(p => permissions = p);
+		Assert.Equal(new[] { SocialPermission.Friends, SocialPermission.Request }, permissions);	// the login asked for the friends, not to publish
 		Host.Execute("tap Ok");
 		Assert.True(MenuTests.Shows(Until(s => MenuTests.Shows(s, "Play with friends"), 5), "Play with friends"));
 		Assert.Equal(ExtendedUser.mainUser.idInServer, PhotonNetwork.playerName);

@@ -1333,6 +1333,22 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
             }
             permissions = grantedList.ToArray();
         }
+        else
+        {
+            CheckGrantedPermission(Permission.friends, (isFriendsGranted) =>
+            {
+                CheckGrantedPermission(Permission.publish, (isPublishGranted) =>
+                {
+                    List<SocialPermission> grantedList = new List<SocialPermission>(permissions);
+                    if (!isFriendsGranted)
+                        grantedList.Remove(SocialPermission.Friends);
+                    if (!isPublishGranted)
+                        grantedList.Remove(SocialPermission.Publish);
+                    finish_act(grantedList.ToArray());
+                });
+            });
+            return;
+        }
         finish_act(permissions);
     }
 

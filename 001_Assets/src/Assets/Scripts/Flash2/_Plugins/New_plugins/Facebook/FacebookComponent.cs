@@ -1686,6 +1686,20 @@ public class FacebookComponent : BaseComponentClass, SocialInterface
             }
             p = p_list.ToArray();
         }
+        else
+        {
+            CheckGrantedPermission(Permission.friends, (isFriendsGranted) => {
+                CheckGrantedPermission(Permission.publish, (isPublishGranted) => {
+                    List<SocialPermission> p_list = new List<SocialPermission>(p);
+                    if (!isFriendsGranted)
+                        p_list.Remove(SocialPermission.Friends);
+                    if (!isPublishGranted)
+                        p_list.Remove(SocialPermission.Publish);
+                    finish_act(p_list.ToArray());
+                });
+            });
+            return;
+        }
         finish_act(p);
     }
     public void GetPermissions(SocialPermission[] g_permissions, Action<SocialPermission[]> finish_act) {
